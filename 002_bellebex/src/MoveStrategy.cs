@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class MoveStrategy : MonoBehaviour
+{
+	public abstract void Move();
+}

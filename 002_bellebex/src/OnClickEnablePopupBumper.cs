@@ -1,0 +1,12 @@
+using UnityEngine;
+using bellebex.raceview;
+
+public class OnClickEnablePopupBumper : MonoBehaviour
+{
+    public void OnClick()
+    {
+        var bumper = FlyoverCameraSystemHost.Instance.PopupBumper;
+        bumper.SetActive(true);
+
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class OnClickFreezeFlyover : MonoBehaviour
+{
+    public void OnClick()
+    {
+        CameraDolly.Instance.Pause();
+        FlyoverMoveStrategySwitcher.Instance.SetInteractive(false);
+    }
+}

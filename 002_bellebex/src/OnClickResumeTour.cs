@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class OnClickResumeTour : MonoBehaviour
+{
+    public void OnClick()
+    {
+        CameraDolly.Instance.Resume();
+    }
+}

@@ -1,0 +1,9 @@
+using BelleBex.Data.Messages;
+
+namespace BelleBex.Simulation.CarBits
+{
+    /// <summary>
+    /// Maps a car ID to its driver list entry.
+    /// </summary>
+    public delegate MsgDriverList.Driver CarIDToDriver(int carID);
+}
