@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using bellebex.config;
+using BelleBex.Config;
 
 /// <summary>
 /// Applies and reads car tuning through a flat Hashtable of dotted string keys. Apply and Populate

@@ -8,8 +8,8 @@ public class FlyoverSingletonFactory : MonoBehaviour
     {
         DeleteOldFlyovers();
 		Debug.Log("FlyoverPrefab: " + FlyoverPrefab);
-        var instance = (FlyoverCameraSystemHost)Instantiate(FlyoverPrefab, Vector3.zero, Quaternion.identity);
-        instance.GetComponent<FlyoverCameraSystemHost>().Initialize(Track, interactive);
+        var instance = (FlyoverHost)Instantiate(FlyoverPrefab, Vector3.zero, Quaternion.identity);
+        instance.GetComponent<FlyoverHost>().Initialize(Track, interactive);
         return instance.gameObject;
     }
 
@@ -21,7 +21,7 @@ public class FlyoverSingletonFactory : MonoBehaviour
         }
     }
 
-    private static FlyoverCameraSystemHost FlyoverPrefab
+    private static FlyoverHost FlyoverPrefab
     {
         get 
         {

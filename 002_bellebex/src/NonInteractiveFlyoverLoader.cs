@@ -4,12 +4,12 @@ using bellebex.unity;
 
 public class NonInteractiveFlyoverLoader : MonoBehaviour 
 {
-	FlyoverCameraSystemHost flyover;
+	FlyoverHost flyover;
 
 	void Awake() {
 		Debug.Log("NonInteractiveFlyoverLoader.Start() - from: " + 
 			HierarchyUtil.Path(transform));
-		flyover = (FlyoverCameraSystemHost)Instantiate(
+		flyover = (FlyoverHost)Instantiate(
 			SceneSingleton<PrefabRepository>.Instance.FlyoverPrefab);
 		
 		// consume camera system instance.

@@ -5,7 +5,7 @@ public class OnClickEnablePopupBumper : MonoBehaviour
 {
     public void OnClick()
     {
-        var bumper = FlyoverCameraSystemHost.Instance.PopupBumper;
+        var bumper = FlyoverHost.Instance.PopupBumper;
         bumper.SetActive(true);
 
     }

@@ -432,6 +432,7 @@ namespace BelleBex.Data
             { MessageType.VIEWPORT_DIMS, (DataStream stream, IMessageBody body) => stream.DoViewportDims((MsgViewportDims)(object)body) },
             { MessageType.EXTENDED_PIT, (DataStream stream, IMessageBody body) => stream.DoExtendedPit((MsgExtendedPit)(object)body) },
             { MessageType.RACECAST, (DataStream stream, IMessageBody body) => stream.DoRacecast((MsgRacecast)(object)body) },
+            { MessageType.DRIVER_LINES, (DataStream stream, IMessageBody body) => stream.DoDriverLines((MsgDriverLines)(object)body) },
         };
     }
 }
