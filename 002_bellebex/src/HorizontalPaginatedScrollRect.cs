@@ -124,9 +124,8 @@ public class HorizontalPaginatedScrollRect : MonoBehaviour, IDragHandler, IBegin
     }
 
     public float NormalizedPositionForPageIndex(int i) {
-		if(NumPages <= 0) return 0;
-		// Page i sits at i / (pages - 1), so with 5 pages page 2 is 0.5. A single page divides by
-		// zero.
+		if(NumPages <= 1) return 0;
+		// Page i sits at i / (pages - 1), so with 5 pages page 2 is 0.5. A single page sits at 0.
 		return i / (float)(NumPages - 1);
 	}
 
@@ -255,8 +254,8 @@ public class HorizontalPaginatedScrollRect : MonoBehaviour, IDragHandler, IBegin
 	IEnumerator TweenToPage(int pageIndex, float tweenTime) {
 		MovementInProgress = true;
 
-		// Raised with the target index before moving; the index is not clamped, so it can be -1 or
-		// past the last page.
+		// Raised with the target index before moving; a flick past the first or last page stays on it.
+		pageIndex = Mathf.Clamp(pageIndex, 0, NumPages - 1);
 		OnPageChange(pageIndex);
 		var startTime = Time.time;
 		var endTime = startTime + tweenTime;
@@ -314,7 +313,7 @@ public class HorizontalPaginatedScrollRect : MonoBehaviour, IDragHandler, IBegin
 	}
 
 	void SnapToPage(int pageIndex) {
-		NormalizedPosition = NormalizedPositionForPageIndex(pageIndex);
+		NormalizedPosition = NormalizedPositionForPageIndex(Mathf.Clamp(pageIndex, 0, NumPages - 1));
 	}
 
 	#endregion Tween

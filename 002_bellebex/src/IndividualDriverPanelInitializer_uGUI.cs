@@ -84,6 +84,7 @@ public class IndividualDriverPanelInitializer_uGUI : MonoBehaviour
 
         ShareButton.ShareContent = BuildShareText(seasonData);
         ShareButton.OptionalAndroidShareTexturePath = BuildCarUrl(seasonData.CarNum);
+        ShareButton.CarNumber = seasonData.CarNum;
     }
 
     public string BuildShareText(FeaturedDriverSeasonData seasonData)

@@ -12,6 +12,7 @@ public static class OmnitureIOs
 	/// <param name="command">Prop,eVar pairs in CSV format; eg "eVar4=SV_REPLAY_VIEW,Prop10=REPLAY"</param>
 	public static void TrackState(string state, string command)
 	{
+		NativeAnalytics.AnalyticsSdk.trackState(state, command);
 	}
 
 	/// <summary>
@@ -20,5 +21,6 @@ public static class OmnitureIOs
 	/// <param name="action">Action name</param>
 	/// <param name="command">Prop,eVar pairs in CSV format; eg "eVar13=SV_REPLAY_VIEW,Prop13=TAP"</param>
 	public static void TrackAction(string action, string command) {
+		NativeAnalytics.AnalyticsSdk.trackAction(action, command);
 	}
 }

@@ -146,6 +146,7 @@ public class RaceWinner : MonoBehaviour
                 // The detailed message is only logged in development builds.
                 Log.Error("Invalid winner.json file." + (RVConfig.IsDevelopmentBuild ? "Message = " + msg : string.Empty));
             }));
+        assignWinner(RVConfig.Instance.GetSettingString("winner"));
     }
 
     public void assignWinner(string winner_driver_id)

@@ -189,7 +189,7 @@ namespace BelleBex.Data
             {
                 ProcessMessages();
             }
-            else if (_inFocus)
+            else if (_inFocus && Time.time - _lastConnectionAttempt > RVConfig.Instance.ReconnectInterval)
             {
                 ProcessReconnects();
             }
@@ -199,8 +199,7 @@ namespace BelleBex.Data
         {
             if (_retries < RVConfig.Instance.ReconnectAttempts)
             {               
-                // Cleared every frame while waiting to reconnect, not only when an attempt is
-                // made.
+                // Cleared when a reconnect attempt is due, not while a connection is still opening.
                 _inputQueue.Clear();
 
                 RaceFeedConnectionStatus.Set(
@@ -307,6 +306,7 @@ namespace BelleBex.Data
                 {
                     // Any received data resets the reconnect budget.
                     _retries = 0;
+                    RaceFeedConnectionStatus.Set(RaceFeedConnectionStatus.Status.CONNECTED, "Connected", 1);
 
                     _readNew++;
                     _readTotal++;
@@ -353,6 +353,7 @@ namespace BelleBex.Data
             {
                 _client.Shutdown();
             }
+            OnDestroy();
         }
 
         public static void Send(string message)

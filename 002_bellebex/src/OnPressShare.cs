@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// The share button's content: the text to share, the optional image (a local file path, used on
+/// Android) and the car number of the driver shared, which the share tracking reports.
+/// </summary>
+public class OnPressShare : MonoBehaviour
+{
+    public string ShareContent;
+    public string OptionalAndroidShareTexturePath;
+    public string CarNumber;
+}

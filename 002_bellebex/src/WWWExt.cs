@@ -1,0 +1,28 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// Names in the local asset cache: a downloaded asset is stored in persistentDataPath under a
+/// name made from its URL.
+/// </summary>
+public static class WWWExt
+{
+    /// <summary>
+    /// The cache file name of the URL: the MD5 of its UTF-8 bytes, in lowercase hex.
+    /// </summary>
+    public static string HashURL(string url)
+    {
+        return Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(url)));
+    }
+
+    /// <summary>
+    /// The cache folder, ending with a separator so a file name can be appended directly.
+    /// </summary>
+    public static string persistentDataPath
+    {
+        get { return Application.persistentDataPath + Path.DirectorySeparatorChar; }
+    }
+}

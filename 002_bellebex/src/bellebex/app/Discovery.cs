@@ -1,0 +1,33 @@
+using UnityEngine;
+
+namespace bellebex.app
+{
+    /// <summary>
+    /// Finds scene objects that GameObject.Find cannot reach because they are inactive.
+    /// </summary>
+    public static class Discovery
+    {
+        /// <summary>
+        /// The scene object at hierarchy path "a/b/c", inactive ones included; "a" may sit anywhere
+        /// in the hierarchy unless the path starts with '/', which ties it to a root. Null when none.
+        /// </summary>
+        public static GameObject FindInAll(string path)
+        {
+            bool rooted = path.StartsWith("/");
+            string[] parts = path.TrimStart('/').Split(new char[] { '/' }, 2);
+            foreach (Transform t in Object.FindObjectsOfType<Transform>(true))
+            {
+                if (t.name != parts[0] || (rooted && t.parent != null))
+                {
+                    continue;
+                }
+                Transform found = parts.Length > 1 ? t.Find(parts[1]) : t;
+                if (found != null)
+                {
+                    return found.gameObject;
+                }
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for UnityEngine.EventSystems.BaseEventData (the data handed to UI event handlers).
+namespace UnityEngine.EventSystems
+{
+    public partial class BaseEventData
+    {
+        public bool used { get; private set; }
+        public void Use() { used = true; }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the Unity engine's UnityEngine.CanvasGroup, not the engine: group alpha and interaction flags.
+namespace UnityEngine
+{
+    public partial class CanvasGroup : Behaviour
+    {
+        float m_Alpha = 1f;
+
+        public float alpha
+        {
+            get => m_Alpha;
+            set => m_Alpha = value < 0f ? 0f : value > 1f ? 1f : value;
+        }
+
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+    }
+}

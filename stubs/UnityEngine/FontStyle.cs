@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine's UnityEngine.FontStyle, not the engine.
+namespace UnityEngine
+{
+    public enum FontStyle
+    {
+        Normal,
+        Bold,
+        Italic,
+        BoldAndItalic
+    }
+}

@@ -1,0 +1,213 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using bellebex.unity;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class TourTests : IDisposable
+{
+    private FlyoverWaypoints track;
+
+    /// <summary>A scene as the track tour holds it: a square of waypoints (closed) and the prefabs.</summary>
+    public TourTests()
+    {
+        EngineHost.ClearScene();
+        track = new GameObject("Track").AddComponent<FlyoverWaypoints>();
+        foreach (var corner in new[] { new Vector3(0, 0, 0), new Vector3(100, 0, 0), new Vector3(100, 0, 100), new Vector3(0, 0, 100), new Vector3(0, 0, 0) })
+        {
+            var waypoint = new GameObject("Waypoint");
+            waypoint.transform.position = corner;
+            waypoint.transform.parent = track.transform;
+            track.AddWaypoint(waypoint);
+        }
+        var repository = new GameObject("Prefabs").AddComponent<PrefabRepository>();
+        repository.FlyoverPrefab = FlyoverPrefab();
+        var marker = EngineHost.CreatePrefab("PointOfInterest");
+        var spawner = marker.AddComponent<PointOfInterestPopupSpawner>();
+        marker.AddComponent<PointOfInterestInitializer>().PointOfInterestPopupSpawner = spawner;
+        spawner.PopupPrefab = EngineHost.CreatePrefab("Popup");
+        EngineHost.CreatePrefab("Title", spawner.PopupPrefab.transform).AddComponent<Text>();
+        repository.PointOfInterestPrefab = marker;
+        repository.LookTargetPrefab = EngineHost.CreatePrefab("LookTarget");
+    }
+
+    public void Dispose() { EngineHost.ClearScene(); }
+
+    private static FlyoverHost FlyoverPrefab()
+    {
+        var root = EngineHost.CreatePrefab("Flyover");
+        root.tag = "Flyover";
+        var host = root.AddComponent<FlyoverHost>();
+        var switcher = host.StrategySwitcher = root.AddComponent<FlyoverMoveStrategySwitcher>();
+        var pan = host.PanCalculator = switcher.UserPanCalculator = root.AddComponent<UserPanCalculator>();
+        var dolly = EngineHost.CreatePrefab("Dolly", root.transform);
+        dolly.tag = "MainCamera";
+        host.Dolly = dolly.AddComponent<CameraDolly>();
+        host.Director = host.Dolly.cameraNudger = dolly.AddComponent<FlyoverCameraNudger>();
+        host.ZoomAdjuster = switcher.UserZoomAdjuster = EngineHost.CreatePrefab("Camera", dolly.transform).AddComponent<UserZoomAdjuster>();
+        var look = EngineHost.CreatePrefab("LookTarget", root.transform);
+        host.DollyMoveStrategy = switcher.DollyMoveStrategy = look.AddComponent<DollyLeadingMoveStrategy>();
+        switcher.TargetMoveStrategy = look.AddComponent<TargetFollowingMoveStrategy>();
+        host.PopupBumper = EngineHost.CreatePrefab("PopupBumper", root.transform);
+        host.Dolly.MoveStrategy = switcher;
+        host.Director.PanCalculator = pan;
+        host.Director.LookTarget = look.transform;
+        host.DollyMoveStrategy.Dolly = host.Dolly;
+        return host;
+    }
+
+    private static void Click<T>() where T : MonoBehaviour
+    {
+        var script = new GameObject(typeof(T).Name).AddComponent<T>();
+        typeof(T).GetMethod("OnClick").Invoke(script, null);
+    }
+
+    private static float Angle(Vector3 a, Vector3 b)
+    {
+        return (float)(Math.Acos(Math.Clamp(Vector3.Dot(a.normalized, b.normalized), -1f, 1f)) * 180 / Math.PI);
+    }
+
+    private static float Travelled(float seconds)
+    {
+        float start = CameraDolly.Instance.PercentageComplete;
+        EngineHost.RunFor(seconds);
+        return (CameraDolly.Instance.PercentageComplete - start + 1f) % 1f;
+    }
+
+    [Fact]
+    public void TourGoesRoundThePathAndPausesResumesResetsAndWarps()
+    {
+        var flyover = FlyoverSingletonFactory.Create(true);
+        var dolly = CameraDolly.Instance;
+        var corners = new HashSet<string>();
+        for (int i = 0; i < 12; i++)
+        {
+            EngineHost.RunFor(1f);
+            var p = dolly.transform.position;
+            corners.Add((p.x > 50 ? "E" : "W") + (p.z > 50 ? "N" : "S"));
+        }
+        Assert.Equal(4, corners.Count);
+        Assert.True(dolly.PercentageComplete < .5f); // went round once and wrapped
+
+        Click<OnClickFreezeFlyover>();
+        EngineHost.RunFor(.5f);
+        Assert.Equal(0f, Travelled(1f));
+        Click<OnClickResumeTour>();
+        EngineHost.RunFor(.5f);
+        Assert.InRange(Travelled(1f), .09f, .11f);
+        dolly.SetWarpSpeed();
+        EngineHost.RunFor(.5f);
+        Assert.InRange(Travelled(1f), .7f, .9f);
+
+        Click<OnClickResetTour>();
+        Assert.Equal(0f, dolly.PercentageComplete);
+        Assert.Equal(Vector3.zero, dolly.transform.position);
+        Assert.True(flyover.GetComponent<FlyoverHost>().PopupBumper.activeSelf);
+        Click<OnClickDisablePopupBumper>();
+        Assert.False(FlyoverHost.Instance.PopupBumper.activeSelf);
+        Click<OnClickEnablePopupBumper>();
+        Assert.True(FlyoverHost.Instance.PopupBumper.activeSelf);
+
+        FlyoverSingletonFactory.Create(false);
+        EngineHost.RunFrame();
+        Assert.False(flyover);
+        Assert.False(FlyoverHost.Instance.Interactive);
+    }
+
+    [Fact]
+    public void DragPansAndPinchZoomsUntilFrozen()
+    {
+        var host = FlyoverSingletonFactory.Create(true).GetComponent<FlyoverHost>();
+        var camera = host.ZoomAdjuster.transform;
+        EngineHost.RunFor(1f);
+        float Yaw() => Angle(host.Dolly.transform.forward, host.DollyMoveStrategy.transform.position - host.Dolly.transform.position);
+        EngineHost.Drag(host.gameObject, new Vector2(100, 0), 2);
+        Assert.InRange(Yaw(), 5f, 20f); // turned away from the look target
+        for (int i = 0; i < 3; i++)
+        {
+            EngineHost.SetTouches(new Touch { position = new Vector2(100 - 10 * i, 0), deltaPosition = new Vector2(-10, 0) },
+                                  new Touch { fingerId = 1, position = new Vector2(200 + 10 * i, 0), deltaPosition = new Vector2(10, 0) });
+            EngineHost.RunFrame();
+        }
+        Assert.Equal(3f, camera.localPosition.z, 3); // fingers spread 60 px: forward
+
+        Click<OnClickFreezeFlyover>();
+        EngineHost.RunFor(2f);
+        EngineHost.Drag(host.gameObject, new Vector2(100, 0), 2);
+        EngineHost.SetTouches(new Touch { deltaPosition = new Vector2(-50, 0) }, new Touch { position = new Vector2(100, 0), deltaPosition = new Vector2(50, 0) });
+        EngineHost.RunFrame();
+        Assert.InRange(Yaw(), 0f, 1f);
+        Assert.Equal(3f, camera.localPosition.z, 3);
+    }
+
+    [Fact]
+    public void LookTargetLeadsTheDollyAcrossTheEndOfThePath()
+    {
+        var host = FlyoverSingletonFactory.Create(false).GetComponent<FlyoverHost>();
+        host.Dolly.PercentageComplete = .95f;
+        host.StrategySwitcher.Move();
+        Assert.InRange(Vector3.Distance(iTween.PointOnPath(track.Path, .05f), host.DollyMoveStrategy.transform.position), 0f, .01f);
+    }
+
+    [Fact]
+    public void NonInteractiveLoaderMakesTheFlyoverTheActiveCameraSystem()
+    {
+        var cameras = new GameObject("AppCamera").AddComponent<AppCameraController>();
+        new GameObject("LiveRace").AddComponent<LiveRaceController>();
+        new GameObject("Loader").AddComponent<NonInteractiveFlyoverLoader>();
+        EngineHost.RunFor(1f);
+        var host = cameras.GetComponentInChildren<FlyoverHost>();
+        Assert.True(host.gameObject.activeSelf);
+        Assert.False(host.Interactive);
+        Assert.InRange(host.Dolly.PercentageComplete, .05f, .1f);
+    }
+
+    [Fact]
+    public void AddWaypointButtonExtendsThePath()
+    {
+        var adder = new GameObject("Adder").AddComponent<OnButtonAddWaypoint>();
+        adder.transform.position = new Vector3(50, 5, 50);
+        adder.Prefab = EngineHost.CreatePrefab("Waypoint");
+        adder.Track = track;
+        EngineHost.PressButton("Jump");
+        EngineHost.RunFrame();
+        Assert.Equal(6, track.Path.Length);
+        Assert.Equal(new Vector3(50, 5, 50), track.Path[5]);
+    }
+
+    [Fact]
+    public void PointOfInterestFromJsonTeleportsTurnsToItsTargetAndPopsUp()
+    {
+        var json = (Hashtable)MiniJSON.jsonDecode(@"{""position"": {""x"": 100, ""y"": 5, ""z"": 50}, ""menuTitle"": ""Turn 2"",
+            ""description"": ""Fast"", ""imageURL"": ""http://127.0.0.1/t2.png"", ""lookTarget"": {""x"": 120, ""y"": 5, ""z"": 80}}");
+        var point = new PointOfInterestData(json);
+        PointOfInterestFactory.Create(point, track.transform);
+        Assert.Equal(new Vector3(120, 5, 80), PointOfInterestLookTargetFactory.Create(point.LookTarget, track.transform).transform.position);
+        var host = FlyoverSingletonFactory.Create(true).GetComponent<FlyoverHost>();
+        EngineHost.RunFor(1f);
+
+        var show = new GameObject("Show").AddComponent<OnClickShowPointOfInterest>();
+        show.Point = point;
+        show.Action = () => FlyoverMoveStrategySwitcher.Instance.LookAtTarget(point.LookTarget);
+        show.OnClick();
+        show.OnClick();
+        EngineHost.RunFor(2f);
+
+        var dolly = host.Dolly.transform;
+        Assert.Equal(new Vector3(100, 5, 50), dolly.position);
+        Assert.Equal(point.LookTarget, host.DollyMoveStrategy.transform.position);
+        Assert.InRange(Angle(dolly.forward, point.LookTarget - dolly.position), 0f, 1f);
+        var popups = GameObject.FindGameObjectsWithTag("popup");
+        Assert.Single(popups);
+        Assert.Equal("Turn 2", popups[0].GetComponentInChildren<Text>().text);
+
+        Click<OnClickClearPopups>();
+        EngineHost.RunFrame();
+        Assert.Empty(GameObject.FindGameObjectsWithTag("popup"));
+        Click<OnClickResetTour>();
+        EngineHost.RunFor(1f);
+        Assert.NotEqual(point.LookTarget, host.DollyMoveStrategy.transform.position);
+    }
+}
