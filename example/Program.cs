@@ -31,7 +31,7 @@ for (int i = 0; i < rows.Length; i++)
 
 var clock = Stopwatch.StartNew();
 double last = 0, nextPrint = 1;
-string feedMessage = null;
+string feedMessage = RaceFeedConnectionStatus.Message;
 while (clock.Elapsed.TotalSeconds < seconds)
 {
     Thread.Sleep(16);

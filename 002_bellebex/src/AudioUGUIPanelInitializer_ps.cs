@@ -57,7 +57,7 @@ public class AudioUGUIPanelInitializer_ps : MonoBehaviour
         // mode changes made elsewhere.
         AudioManagerService ams = AppServices.Instance.Get<AudioManagerService>(true);
         string selName = ams.getButtonNameFromCurrentMode();
-        string thisSel = popupSelector.currentSelection.name;
+        string thisSel = popupSelector.currentSelection != null ? popupSelector.currentSelection.name : null;
         if (thisSel != selName)
         {
             // The selection is passed as not voluntary, so the audio listener does not log it as a

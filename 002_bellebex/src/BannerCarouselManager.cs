@@ -203,11 +203,12 @@ public class BannerCarouselManager : MonoBehaviour {
     }
 
     private void advanceCurrentIndex() {
+        int tries = 0;
         do {
             // nfmod wraps the index into range, so with 3 panels it goes 0, 1, 2, 0. Panels whose
             // enabled flag is false are skipped.
             currentItemIndex = (int)Util.nfmod(currentItemIndex + 1, bannerItems.Count);
-        } while(!bannerItems[currentItemIndex].enabled);
+        } while(!bannerItems[currentItemIndex].enabled && ++tries < bannerItems.Count);
     }
 
     void OnDestroy() {

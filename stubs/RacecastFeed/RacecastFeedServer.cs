@@ -93,7 +93,7 @@ namespace RacecastFeed
                 Console.WriteLine("RacecastFeed: client connected ({0})", websocket ? "websocket" : "plain socket");
                 DateTime start = DateTime.UtcNow;
                 double passStart = 0;
-                while (_running)
+                while (_running && _script.Lines.Count > 0)
                 {
                     foreach (RaceScript.Line line in _script.Lines)
                     {

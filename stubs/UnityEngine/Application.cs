@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's UnityEngine.Application, not the engine: paths, focus and the log event.
+// Stand-in for the Unity engine's UnityEngine.Application, not the engine: paths and the log event.
 using System;
 using System.IO;
 
@@ -10,13 +10,7 @@ namespace UnityEngine
 
         public static event LogCallback logMessageReceived;
 
-        internal static bool s_IsFocused = true;
-
         public static bool isEditor => false;
-
-        public static bool isPlaying => true;
-
-        public static bool isFocused => s_IsFocused;
 
         static string s_PersistentDataPath = Path.Combine(Path.GetTempPath(), "RaceView", "persistentData");
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's UnityEngine.CanvasGroup, not the engine: group alpha and interaction flags.
+// Stand-in for the Unity engine's UnityEngine.CanvasGroup, not the engine: the group's alpha (nothing is drawn).
 namespace UnityEngine
 {
     public partial class CanvasGroup : Behaviour
@@ -10,8 +10,5 @@ namespace UnityEngine
             get => m_Alpha;
             set => m_Alpha = value < 0f ? 0f : value > 1f ? 1f : value;
         }
-
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 }

@@ -9,6 +9,8 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
+#pragma warning disable SYSLIB0050 // the [Serializable]/[NonSerialized] flags are read as the engine reads them
+
 namespace UnityEngine
 {
     internal static class Cloner
@@ -51,7 +53,6 @@ namespace UnityEngine
             var go = new GameObject(source.name, source.m_Transform is RectTransform);
             go.m_ActiveSelf = source.m_ActiveSelf;
             go.tag = source.tag;
-            go.layer = source.layer;
             go.m_Transform.CopyLocalFrom(source.m_Transform);
             if (parent != null)
             {

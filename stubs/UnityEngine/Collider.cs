@@ -3,6 +3,5 @@ namespace UnityEngine
 {
     public partial class Collider : Component
     {
-        public bool enabled { get; set; } = true;
     }
 }

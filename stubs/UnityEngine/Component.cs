@@ -17,19 +17,9 @@ namespace UnityEngine
             set { if (m_GameObject != null) m_GameObject.name = value; }
         }
 
-        public string tag
-        {
-            get => m_GameObject.tag;
-            set => m_GameObject.tag = value;
-        }
-
-        public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
-
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-
-        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
 
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
 
@@ -46,9 +36,5 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-
-        public Component GetComponentInParent(Type type) => m_GameObject.GetComponentInParent(type);
-
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
     }
 }

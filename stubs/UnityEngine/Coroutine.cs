@@ -11,18 +11,16 @@ namespace UnityEngine
     {
         [NonSerialized] internal readonly MonoBehaviour m_Owner;
         [NonSerialized] internal readonly IEnumerator m_Routine;
-        [NonSerialized] internal readonly string m_MethodName;
         [NonSerialized] internal bool m_Done;
         [NonSerialized] double m_ResumeAt = -1;
         [NonSerialized] int m_ResumeFrame;
         [NonSerialized] Coroutine m_WaitingFor;
         [NonSerialized] List<Coroutine> m_Waiters;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
             m_Routine = routine;
-            m_MethodName = methodName;
         }
 
         // Due in this frame's coroutine pass.

@@ -21,7 +21,7 @@ namespace UnityEngine
             while (Time.s_UnscaledTime < end) EngineLoop.RunFrame(deltaTime);
         }
 
-        // Destroys every object (scripts get OnDisable/OnDestroy), then resets Time, Input, focus, Screen and quality.
+        // Destroys every object (scripts get OnDisable/OnDestroy), then resets Time, Input and the quality level.
         public static void ClearScene() => EngineLoop.Clear();
 
         // An object outside the scene (a template for Instantiate); with a parent, a child of that (prefab) object.
@@ -43,7 +43,7 @@ namespace UnityEngine
         // Input.touchCount/GetTouch give these touches during the next frame only.
         public static void SetTouches(params Touch[] touches) => Input.s_PendingTouches = touches ?? new Touch[0];
 
-        // Sets Application.isFocused and sends OnApplicationFocus(focused) to the enabled scripts now.
+        // Sends OnApplicationFocus(focused) to the enabled scripts now.
         public static void SetFocus(bool focused) => EngineLoop.SetFocus(focused);
     }
 }

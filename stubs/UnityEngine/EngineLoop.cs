@@ -249,7 +249,6 @@ namespace UnityEngine
 
         internal static void SetFocus(bool focused)
         {
-            Application.s_IsFocused = focused;
             foreach (MonoBehaviour s in s_Scripts.ToArray())
                 if (s.m_Live) Send(s, "OnApplicationFocus", focused);
         }
@@ -265,8 +264,6 @@ namespace UnityEngine
             s_PendingDestroy.Clear();
             Time.Reset();
             Input.Reset();
-            Application.s_IsFocused = true;
-            Screen.Reset();
             QualitySettings.Reset();
         }
     }

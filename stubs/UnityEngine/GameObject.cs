@@ -13,8 +13,6 @@ namespace UnityEngine
         [NonSerialized] internal bool m_IsPrefabRoot;
         [NonSerialized] internal bool m_Dying;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false) { }
 
         public GameObject(string name, params Type[] components) : this(name, false)
@@ -33,11 +31,7 @@ namespace UnityEngine
 
         public Transform transform => m_Transform;
 
-        public GameObject gameObject => this;
-
         public string tag { get; set; } = "Untagged";
-
-        public int layer { get; set; }
 
         public bool activeSelf => m_ActiveSelf;
 
@@ -72,8 +66,6 @@ namespace UnityEngine
             m_ActiveSelf = value;
             EngineLoop.RefreshSubtree(this);
         }
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
@@ -126,15 +118,13 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 
-        public Component[] GetComponents(Type type)
+        public T[] GetComponents<T>()
         {
-            var found = new List<Component>();
+            var found = new List<T>();
             foreach (Component c in m_Components)
-                if (type.IsInstanceOfType(c) && c.IsAlive) found.Add(c);
+                if (c is T t && c.IsAlive) found.Add(t);
             return found.ToArray();
         }
-
-        public T[] GetComponents<T>() => Cast<T>(GetComponents(typeof(T)));
 
         public Component GetComponentInChildren(Type type, bool includeInactive = false)
         {
@@ -156,19 +146,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Cast<T>(GetComponentsInChildren(typeof(T), includeInactive));
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!t.m_GameObject.activeInHierarchy) continue;
-                Component c = t.m_GameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-
-        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
 
         static void Collect(GameObject go, Type type, bool includeInactive, List<Component> found)
         {
@@ -192,8 +169,6 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : null;
         }
 
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             var found = new List<GameObject>();
@@ -202,25 +177,16 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        // An active scene object by name, or by path "a/b" from a root object.
+        // An active scene object by name, or by path "a/b" ("/a/b": "a" is a root object).
         public static GameObject Find(string name)
         {
-            bool path = name.Contains('/');
-            string trimmed = name.TrimStart('/');
+            bool rooted = name.StartsWith("/");
+            string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
             foreach (GameObject go in EngineLoop.SceneGameObjects())
             {
-                if (!go.activeInHierarchy) continue;
-                if (!path)
-                {
-                    if (go.name == name) return go;
-                }
-                else if (go.m_Transform.m_Parent == null)
-                {
-                    int slash = trimmed.IndexOf('/');
-                    if (go.name != trimmed.Substring(0, slash)) continue;
-                    Transform t = go.m_Transform.Find(trimmed.Substring(slash + 1));
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
+                if (!go.activeInHierarchy || go.name != parts[0] || (rooted && go.m_Transform.m_Parent != null)) continue;
+                Transform found = parts.Length > 1 ? go.m_Transform.Find(parts[1]) : go.m_Transform;
+                if (found != null && found.m_GameObject.activeInHierarchy) return found.m_GameObject;
             }
             return null;
         }

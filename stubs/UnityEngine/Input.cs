@@ -21,8 +21,6 @@ namespace UnityEngine
 
         public static Touch GetTouch(int index) => s_Touches[index];
 
-        public static Touch[] touches => (Touch[])s_Touches.Clone();
-
         internal static void BeginFrame()
         {
             s_Buttons = s_PendingButtons;

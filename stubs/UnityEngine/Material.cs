@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's UnityEngine.Material, not the engine: a colour and a texture (nothing is drawn).
+// Stand-in for the Unity engine's UnityEngine.Material, not the engine: a colour (nothing is drawn).
 namespace UnityEngine
 {
     public partial class Material : Object
@@ -6,6 +6,5 @@ namespace UnityEngine
         public Material() { name = ""; }
 
         public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
     }
 }

@@ -28,8 +28,6 @@ namespace UnityEngine
             set => m_Uv = value == null ? new Vector2[0] : (Vector2[])value.Clone();
         }
 
-        public int vertexCount => m_Vertices.Length;
-
         public void Clear()
         {
             m_Vertices = new Vector3[0];

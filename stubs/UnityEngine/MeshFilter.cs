@@ -26,15 +26,5 @@ namespace UnityEngine
                 m_OwnsMesh = true;
             }
         }
-
-        public Mesh sharedMesh
-        {
-            get => m_Mesh;
-            set
-            {
-                m_Mesh = value;
-                m_OwnsMesh = false;
-            }
-        }
     }
 }

@@ -24,8 +24,6 @@ namespace UnityEngine
             public float repeatRate;    // < 0: once
         }
 
-        public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
-
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 
         public Coroutine StartCoroutine(string methodName, object value)
@@ -38,10 +36,10 @@ namespace UnityEngine
                 return null;
             }
             object[] args = method.GetParameters().Length == 1 ? new[] { value } : null;
-            return StartCoroutine((IEnumerator)method.Invoke(this, args), methodName);
+            return StartCoroutine((IEnumerator)method.Invoke(this, args));
         }
 
-        Coroutine StartCoroutine(IEnumerator routine, string methodName)
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (m_GameObject == null || !m_GameObject.IsLive)
@@ -49,7 +47,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the game object '{name}' is inactive!", this);
                 return null;
             }
-            var coroutine = new Coroutine(this, routine, methodName);
+            var coroutine = new Coroutine(this, routine);
             m_Coroutines.Add(coroutine);
             EngineLoop.s_Coroutines.Add(coroutine);
             coroutine.Step();
@@ -59,18 +57,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine)
         {
             if (routine != null && routine.m_Owner == this) routine.Stop();
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in m_Coroutines.ToArray())
-                if (c.m_Routine == routine) c.Stop();
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in m_Coroutines.ToArray())
-                if (c.m_MethodName == methodName) c.Stop();
         }
 
         public void StopAllCoroutines()
@@ -94,9 +80,5 @@ namespace UnityEngine
         public void CancelInvoke() => m_Invokes.Clear();
 
         public void CancelInvoke(string methodName) => m_Invokes.RemoveAll(i => i.methodName == methodName);
-
-        public bool IsInvoking() => m_Invokes.Count > 0;
-
-        public bool IsInvoking(string methodName) => m_Invokes.Exists(i => i.methodName == methodName);
     }
 }

@@ -46,14 +46,6 @@ namespace UnityEngine
             EngineLoop.QueueDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (obj is null) return;
-            EngineLoop.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target) { }
-
         public static Object FindObjectOfType(Type type)
         {
             foreach (Object o in EngineLoop.FindSceneObjects(type, false)) return o;
@@ -61,10 +53,6 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-
-        public static Object[] FindObjectsOfType(Type type) => EngineLoop.FindSceneObjects(type, false).ToArray();
-
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
 
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
         {
@@ -74,31 +62,16 @@ namespace UnityEngine
             return result;
         }
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, true, null, null);
-
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) =>
-            Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
             Cloner.Clone(original, null, true, position, rotation);
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
-            Cloner.Clone(original, parent, true, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, true, null, null);
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            (T)Instantiate((Object)original, parent, worldPositionStays);
+        // Keeps the local position, rotation and scale under the new parent.
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null, null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Instantiate((Object)original, position, rotation);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Instantiate((Object)original, position, rotation, parent);
+            (T)Cloner.Clone(original, null, true, position, rotation);
 
         // Copy of a plain (non-hierarchy) object such as a Material or Mesh.
         internal virtual Object ShallowClone() => (Object)MemberwiseClone();

@@ -11,8 +11,6 @@ namespace UnityEngine
 
         public static int GetQualityLevel() => s_Level;
 
-        public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
-
         public static void SetQualityLevel(int index, bool applyExpensiveChanges)
         {
             if (index < 0) index = 0;
@@ -20,11 +18,7 @@ namespace UnityEngine
             s_Level = index;
         }
 
-        public static void IncreaseLevel() => IncreaseLevel(false);
-
         public static void IncreaseLevel(bool applyExpensiveChanges) => SetQualityLevel(s_Level + 1, applyExpensiveChanges);
-
-        public static void DecreaseLevel() => DecreaseLevel(false);
 
         public static void DecreaseLevel(bool applyExpensiveChanges) => SetQualityLevel(s_Level - 1, applyExpensiveChanges);
 

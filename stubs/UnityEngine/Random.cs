@@ -3,11 +3,7 @@ namespace UnityEngine
 {
     public sealed partial class Random
     {
-        static System.Random s_Random = new System.Random();
-
-        public static void InitState(int seed) => s_Random = new System.Random(seed);
-
-        public static float value => (float)s_Random.NextDouble();
+        static readonly System.Random s_Random = new System.Random();
 
         // min inclusive, max exclusive; min when max <= min.
         public static int Range(int minInclusive, int maxExclusive) =>

@@ -8,6 +8,5 @@ namespace UnityEngine
         public int fontSize { get; set; }
         public FontStyle fontStyle { get; set; } = FontStyle.Normal;
         public float characterSize { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
     }
 }

@@ -38,8 +38,6 @@ namespace UnityEngine
             m_Pixels = (Color32[])colors.Clone();
         }
 
-        public void Apply() { }
-
         // True for PNG or JPEG data; a PNG sets the size from its header, and the pixels are blank.
         public bool LoadImage(byte[] data)
         {

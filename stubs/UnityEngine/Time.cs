@@ -6,14 +6,12 @@ namespace UnityEngine
         internal static double s_Time;
         internal static double s_UnscaledTime;
         static float s_DeltaTime;
-        static float s_UnscaledDeltaTime;
         static int s_FrameCount;
         static float s_TimeScale = 1f;
 
         public static float time => (float)s_Time;
         public static float deltaTime => s_DeltaTime;
         public static float unscaledTime => (float)s_UnscaledTime;
-        public static float unscaledDeltaTime => s_UnscaledDeltaTime;
         public static int frameCount => s_FrameCount;
 
         public static float timeScale
@@ -25,7 +23,6 @@ namespace UnityEngine
         internal static void Advance(float delta)
         {
             s_FrameCount++;
-            s_UnscaledDeltaTime = delta;
             s_UnscaledTime += delta;
             s_DeltaTime = delta * s_TimeScale;
             s_Time += s_DeltaTime;
@@ -34,7 +31,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_Time = s_UnscaledTime = 0;
-            s_DeltaTime = s_UnscaledDeltaTime = 0f;
+            s_DeltaTime = 0f;
             s_FrameCount = 0;
             s_TimeScale = 1f;
         }

@@ -1,12 +1,11 @@
 // Stand-in for the Unity engine's UnityEngine.Transform, not the engine: the hierarchy (parent, children, Find)
 // and local/world position, rotation and scale.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public partial class Transform : Component, IEnumerable
+    public partial class Transform : Component
     {
         [NonSerialized] internal Transform m_Parent;
         [NonSerialized] internal readonly List<Transform> m_Children = new List<Transform>();
@@ -28,8 +27,6 @@ namespace UnityEngine
             get => m_Parent;
             set => SetParent(value, true);
         }
-
-        public Transform root => m_Parent == null ? this : m_Parent.root;
 
         public int childCount => m_Children.Count;
 
@@ -62,27 +59,6 @@ namespace UnityEngine
             EngineLoop.RefreshSubtree(m_GameObject);
         }
 
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-                if (t == parent) return true;
-            return false;
-        }
-
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-
-        public void SetSiblingIndex(int index)
-        {
-            if (m_Parent == null) return;
-            List<Transform> siblings = m_Parent.m_Children;
-            siblings.Remove(this);
-            siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
-        }
-
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
         // A child by name, or a descendant by path "a/b/c" (each step among direct children, inactive ones too).
         public Transform Find(string n)
         {
@@ -98,8 +74,6 @@ namespace UnityEngine
             }
             return current;
         }
-
-        public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
         // --- local values
 
@@ -129,12 +103,6 @@ namespace UnityEngine
             set => m_LocalRotation = m_Parent == null ? value : Inverse(m_Parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
-
         public Vector3 lossyScale
         {
             get
@@ -146,10 +114,6 @@ namespace UnityEngine
         }
 
         public Vector3 forward => rotation * Vector3.forward;
-
-        public Vector3 right => rotation * Vector3.right;
-
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 position)
         {
@@ -167,19 +131,14 @@ namespace UnityEngine
 
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
 
-        public Vector3 InverseTransformDirection(Vector3 direction) => Inverse(rotation) * direction;
+        public void LookAt(Transform target) => LookAt(target.position);
 
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        // Forward at the point, up towards world up.
+        public void LookAt(Vector3 worldPosition)
         {
             Vector3 direction = worldPosition - position;
             if (direction.sqrMagnitude < 1e-10f) return;
-            rotation = Quaternion.LookRotation(direction, worldUp);
+            rotation = Quaternion.LookRotation(direction, Vector3.up);
         }
 
         static Quaternion Inverse(Quaternion q)

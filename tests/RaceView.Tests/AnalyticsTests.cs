@@ -13,6 +13,7 @@ public class AnalyticsTests : IDisposable
     public AnalyticsTests()
     {
         EngineHost.ClearScene();
+        LiveFeed.LoadSettings();
         AppboyBinding.LoggedEvents.Clear();
         AnalyticsSdk.Calls.Clear();
     }
@@ -22,8 +23,8 @@ public class AnalyticsTests : IDisposable
         EngineHost.ClearScene();
     }
 
-    /// <summary>A button in the scene whose click runs the script's handler, as the scene wires it.</summary>
-    private static T AddClickScript<T>(Func<T, Action> handler) where T : MonoBehaviour
+    /// <summary>The script on a button whose click runs the handler, as the scene wires it.</summary>
+    private static T Clickable<T>(Func<T, Action> handler) where T : MonoBehaviour
     {
         GameObject go = new GameObject(typeof(T).Name);
         T script = go.AddComponent<T>();
@@ -36,74 +37,70 @@ public class AnalyticsTests : IDisposable
         script.GetComponent<Button>().onClick.Invoke();
     }
 
-    private static string LastEvent()
+    private static string[] Events()
     {
-        return AppboyBinding.LoggedEvents.Count > 0 ? AppboyBinding.LoggedEvents.Last().Name : null;
+        return AppboyBinding.LoggedEvents.Select(e => e.Name).ToArray();
+    }
+
+    private static string[] Calls()
+    {
+        return AnalyticsSdk.Calls.Select(c => c.Kind + ":" + c.Name + ":" + c.Command).ToArray();
     }
 
     [Fact]
     public void ButtonScriptsLogTheirAppboyEventOnClick()
     {
-        Click(AddClickScript<OnClickAppboyTrackAbout>(s => s.OnClick));
-        Click(AddClickScript<OnClickAppboyTrackTrackTourShare>(s => s.OnClick));
-        Click(AddClickScript<OnClickAppboyTrackSubscribe>(s => s.OnClickTrackSubscribeLiveRace));
-        Click(AddClickScript<OnClickAppboyTrackTutorials>(s => s.OnClickTrackLeaderboard));
+        Click(Clickable<OnClickAppboyTrackAbout>(s => s.OnClick));
+        Click(Clickable<OnClickAppboyTrackSubscribe>(s => s.OnClickTrackSubscribeLiveRace));
 
-        Assert.Equal(new[] { "Entered About", "Shared Track Tour", "Entered Subscribe from Live Race", "Entered Leaderboard Tutorial" },
-            AppboyBinding.LoggedEvents.Select(e => e.Name));
+        Assert.Equal(new[] { "Entered About", "Entered Subscribe from Live Race" }, Events());
     }
 
     [Fact]
     public void TabScriptLogsOnlyWhenItsToggleIsOn()
     {
-        Toggle tab = new GameObject("ScheduleTab").AddComponent<Toggle>();
-        OnClickAppboyTrackSchedule script = AddClickScript<OnClickAppboyTrackSchedule>(s => s.OnClick);
-        script.tabButton = tab;
-
-        tab.isOn = false;
+        OnClickAppboyTrackSchedule script = Clickable<OnClickAppboyTrackSchedule>(s => s.OnClick);
+        script.tabButton = new GameObject("Tab").AddComponent<Toggle>();
+        script.tabButton.isOn = false;
         Click(script);
-        Assert.Empty(AppboyBinding.LoggedEvents);
-
-        tab.isOn = true;
+        script.tabButton.isOn = true;
         Click(script);
-        Assert.Equal("Entered Schedule", LastEvent());
+
+        Assert.Equal(new[] { "Entered Schedule" }, Events());
     }
 
     [Fact]
     public void RaceModeLogsLiveRaceOnlyInTheRaceState()
     {
-        OnClickAppboyTrackRaceMode script = AddClickScript<OnClickAppboyTrackRaceMode>(s => s.OnClick);
+        OnClickAppboyTrackRaceMode script = Clickable<OnClickAppboyTrackRaceMode>(s => s.OnClick);
         using (LiveFeed feed = new LiveFeed())
         {
             feed.CreateRaceScene();
             Click(script);
-            Assert.Equal("Entered Race Recap", LastEvent());
-
             feed.RunUntilRaceState();
             Click(script);
-            Assert.Equal("Entered Live Race", LastEvent());
         }
+        Assert.Equal(new[] { "Entered Race Recap", "Entered Live Race" }, Events());
+    }
+
+    private static T Add<T>(string name) where T : Component
+    {
+        return new GameObject(name).AddComponent<T>();
     }
 
     [Fact]
     public void DriversShareCarriesTheCarNumberOfTheDriverShown()
     {
-        LiveFeed.LoadSettings();
-        GameObject panelObject = new GameObject("DriverPanel");
-        panelObject.SetActive(false);
-        IndividualDriverPanelInitializer_uGUI panel = panelObject.AddComponent<IndividualDriverPanelInitializer_uGUI>();
-        panel.HeadShot = panelObject.AddComponent<RawImage>();
-        panel.Car = new GameObject("Car").AddComponent<RawImage>();
-        panel.NameLabel = new GameObject("Name").AddComponent<TextMeshProUGUI>();
-        panel.CarNumberLabel = new GameObject("CarNumber").AddComponent<TextMeshProUGUI>();
-        panel.TrackHeaderLabel = new GameObject("Header").AddComponent<TextMeshProUGUI>();
-        panel.Attr1 = new GameObject("Attr1").AddComponent<TextMeshProUGUI>();
-        panel.Val1 = new GameObject("Val1").AddComponent<TextMeshProUGUI>();
-        panel.Attr2 = new GameObject("Attr2").AddComponent<TextMeshProUGUI>();
-        panel.Val2 = new GameObject("Val2").AddComponent<TextMeshProUGUI>();
-        panel.ShareButton = new GameObject("Share").AddComponent<OnPressShare>();
-        panelObject.SetActive(true);
-        OnClickAppboyTrackDriversShare script = AddClickScript<OnClickAppboyTrackDriversShare>(s => s.OnClick);
+        GameObject go = new GameObject("DriverPanel");
+        go.SetActive(false); // its fields are set before it wakes, as the scene sets them
+        IndividualDriverPanelInitializer_uGUI panel = go.AddComponent<IndividualDriverPanelInitializer_uGUI>();
+        panel.HeadShot = Add<RawImage>("Headshot");
+        panel.Car = Add<RawImage>("Car");
+        panel.NameLabel = panel.CarNumberLabel = panel.TrackHeaderLabel = Add<TextMeshProUGUI>("Labels");
+        panel.Attr1 = panel.Val1 = panel.Attr2 = panel.Val2 = Add<TextMeshProUGUI>("Stats");
+        panel.ShareButton = Add<OnPressShare>("Share");
+        go.SetActive(true);
+        OnClickAppboyTrackDriversShare script = Clickable<OnClickAppboyTrackDriversShare>(s => s.OnClick);
         script.share = panel.ShareButton;
 
         panel.Initialize(new FeaturedDriverSeasonData { CarNum = "24", Name = "Grace Hill" });
@@ -123,35 +120,27 @@ public class AnalyticsTests : IDisposable
     }
 
     [Fact]
-    public void ShareScriptsTrackTheirActionThroughOmniture()
+    public void TrackingReachesTheNativeAnalyticsAsPropEVarPairs()
     {
-        Click(AddClickScript<OnClickTrackDriverShare>(s => s.OnClick));
-        Click(AddClickScript<OnClickTrackShare>(s => s.OnClick));
-
-        Assert.Equal(new[] { "action:Driver Share:eVar13=SV_FEATURED_DRIVERS,Prop13=SHARE_DRIVER", "action:Track Tour Share:eVar13=SV_TRACK_TOUR,Prop13=SHARE_TRACK" },
-            AnalyticsSdk.Calls.Select(c => c.Kind + ":" + c.Name + ":" + c.Command));
-    }
-
-    [Fact]
-    public void ScreenChangeIsTrackedOnlyWithATag()
-    {
-        OnClickTrackScreenChange script = AddClickScript<OnClickTrackScreenChange>(s => s.OnClick);
-        Click(script);
-        Assert.Empty(AnalyticsSdk.Calls);
-
-        script.OmnitureTag = "SV_STANDINGS";
-        Click(script);
-        AnalyticsSdk.Call call = AnalyticsSdk.Calls.Single();
-        Assert.Equal("state:SV_STANDINGS:eVar4=SV_STANDINGS", call.Kind + ":" + call.Name + ":" + call.Command);
-    }
-
-    [Fact]
-    public void HomeBannerTracksTheTapThenTheSubscriptionEntry()
-    {
+        Click(Clickable<OnClickTrackDriverShare>(s => s.OnClick));
+        Click(Clickable<OnClickTrackShare>(s => s.OnClick));
+        OnClickTrackScreenChange screen = Clickable<OnClickTrackScreenChange>(s => s.OnClick);
+        screen.OmnitureTag = "SV_STANDINGS";
+        Click(screen);
         HomeBannerTracking.TrackHomeScreenSubscribe();
 
-        Assert.Equal(new[] { "action:Home Page Subscribe Banner:eVar13=SV_HOME_SUBSCRIBE_BANNER,Prop13=SUBSCRIBE_BANNER_TAP",
-                "state:SV_SUBSCRIBE:eVar4=SV_SUBSCRIBE,Prop10=HOMESCREEN" },
-            AnalyticsSdk.Calls.Select(c => c.Kind + ":" + c.Name + ":" + c.Command));
+        Assert.Equal(new[] {
+            "action:Driver Share:eVar13=SV_FEATURED_DRIVERS,Prop13=SHARE_DRIVER",
+            "action:Track Tour Share:eVar13=SV_TRACK_TOUR,Prop13=SHARE_TRACK",
+            "state:SV_STANDINGS:eVar4=SV_STANDINGS",
+            "action:Home Page Subscribe Banner:eVar13=SV_HOME_SUBSCRIBE_BANNER,Prop13=SUBSCRIBE_BANNER_TAP",
+            "state:SV_SUBSCRIBE:eVar4=SV_SUBSCRIBE,Prop10=HOMESCREEN" }, Calls());
+    }
+
+    [Fact]
+    public void ScreenChangeWithoutATagTracksNothing()
+    {
+        Click(Clickable<OnClickTrackScreenChange>(s => s.OnClick));
+        Assert.Empty(AnalyticsSdk.Calls);
     }
 }

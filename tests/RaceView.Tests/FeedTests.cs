@@ -27,7 +27,6 @@ public class FeedTests : IDisposable
     {
         EngineHost.ClearScene();
         Directory.CreateDirectory(_dir);
-        Application.streamingAssetsPath = _dir;
     }
 
     public void Dispose()
@@ -39,18 +38,16 @@ public class FeedTests : IDisposable
         Directory.Delete(_dir, true);
     }
 
-    /// <summary>Starts the stand-in at 10x speed and points the shipped settings at it.</summary>
+    /// <summary>Starts the stand-in at 10x speed; the shipped settings, with a settings file of the test's merged over them, point at it.</summary>
     private void StartFeed(string scheme, RaceScript script = null)
     {
         _server = new RacecastFeedServer(0, script ?? RaceScript.Load(RaceFile), 10);
         _server.Start();
-        // "localhost" is resolved on connecting, so the socket is not running yet on the first frame.
-        string feed = scheme + "://localhost:" + _server.Port + (scheme == "ws" ? "/racecast" : "");
-        string text = File.ReadAllText(Path.Combine(_shippedDir, RVConfig.SETTINGS_FILE))
-            .Replace("ws://127.0.0.1:9050/racecast", feed)
-            .Replace("\"reconnectAttempts\": 5", "\"reconnectAttempts\": 2")
-            .Replace("\"reconnectInterval\": 3", "\"reconnectInterval\": 0.5");
-        File.WriteAllText(Path.Combine(_dir, RVConfig.SETTINGS_FILE), text);
+        LoadSettings();
+        string feed = scheme + "://127.0.0.1:" + _server.Port + (scheme == "ws" ? "/racecast" : "");
+        File.WriteAllText(Path.Combine(_dir, RVConfig.SETTINGS_FILE),
+            "{ \"feed\": \"" + feed + "\", \"reconnectAttempts\": 2, \"reconnectInterval\": 0.5 }");
+        Application.streamingAssetsPath = _dir;
         LoadSettings();
         Assert.Equal(feed, RVConfig.Instance.Feed);
     }

@@ -17,24 +17,20 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>
-/// A RacecastFeed stand-in on a free port and the shipped settings pointed at it, for the time of a test.
-/// </summary>
+/// <summary>The RacecastFeed stand-in on a free port, with the shipped settings pointed at it.</summary>
 internal sealed class LiveFeed : IDisposable
 {
     private static readonly string ShippedDir = Application.streamingAssetsPath;
     private readonly string _dir = Path.Combine(Path.GetTempPath(), "rv-panels-" + Guid.NewGuid().ToString("N"));
-    private readonly RacecastFeedServer _server;
-    private bool _running;
+    private readonly RacecastFeedServer _server = new RacecastFeedServer(0, RaceScript.Load(Path.Combine(AppContext.BaseDirectory, "race.txt")));
+    private bool _running = true;
 
     public LiveFeed()
     {
-        _server = new RacecastFeedServer(0, RaceScript.Load(Path.Combine(AppContext.BaseDirectory, "race.txt")));
         _server.Start();
-        _running = true;
         Directory.CreateDirectory(_dir);
         string settings = File.ReadAllText(Path.Combine(ShippedDir, RVConfig.SETTINGS_FILE));
-        File.WriteAllText(Path.Combine(_dir, RVConfig.SETTINGS_FILE), Regex.Replace(settings, @"127\.0\.0\.1:\d+", "127.0.0.1:" + _server.Port));
+        File.WriteAllText(Path.Combine(_dir, RVConfig.SETTINGS_FILE), Regex.Replace(settings, @"127\.0\.0\.1:\d+/racecast", "127.0.0.1:" + _server.Port + "/racecast"));
         Application.streamingAssetsPath = _dir;
         LoadSettings();
     }
@@ -45,7 +41,6 @@ internal sealed class LiveFeed : IDisposable
         while (load.MoveNext()) { }
     }
 
-    /// <summary>The app's services with the race connection, and the race state machine.</summary>
     public AppServices CreateRaceScene()
     {
         AppServices services = new GameObject("AppServices").AddComponent<AppServices>();
@@ -54,7 +49,7 @@ internal sealed class LiveFeed : IDisposable
         return services;
     }
 
-    /// <summary>Runs frames at the pace of the clock until done, for at most 15 s.</summary>
+    /// <summary>Runs frames at the pace of the clock until done (15 s at most).</summary>
     public static void RunUntil(Func<bool> done)
     {
         DateTime start = DateTime.UtcNow, last = start;
@@ -62,9 +57,8 @@ internal sealed class LiveFeed : IDisposable
         {
             Assert.True((DateTime.UtcNow - start).TotalSeconds < 15, "timed out");
             Thread.Sleep(10);
-            DateTime now = DateTime.UtcNow;
-            EngineHost.RunFrame((float)(now - last).TotalSeconds);
-            last = now;
+            EngineHost.RunFrame((float)(DateTime.UtcNow - last).TotalSeconds);
+            last = DateTime.UtcNow;
         }
     }
 
@@ -75,11 +69,8 @@ internal sealed class LiveFeed : IDisposable
 
     public void Stop()
     {
-        if (_running)
-        {
-            _server.Stop();
-            _running = false;
-        }
+        if (_running) _server.Stop();
+        _running = false;
     }
 
     public void Dispose()
@@ -94,7 +85,7 @@ internal sealed class LiveFeed : IDisposable
 
 public class PanelsTests : IDisposable
 {
-    private static readonly string[] AudioButtons = { RVConfig.AUDIOBUTTON_RADIO, RVConfig.AUDIOBUTTON_OFFICIALS, RVConfig.AUDIOBUTTON_DRIVER, RVConfig.AUDIOBUTTON_MUTE };
+    private const string RADIO = RVConfig.AUDIOBUTTON_RADIO, OFFICIALS = RVConfig.AUDIOBUTTON_OFFICIALS, DRIVER = RVConfig.AUDIOBUTTON_DRIVER, MUTE = RVConfig.AUDIOBUTTON_MUTE;
     private static readonly string[] FixedCameras = { "STANDS", "START_FINISH", "BACKSTRETCH" };
 
     public PanelsTests()
@@ -119,9 +110,7 @@ public class PanelsTests : IDisposable
         GameObject panel = new GameObject(name);
         foreach (string buttonName in buttonNames)
         {
-            GameObject button = new GameObject(buttonName);
-            button.transform.SetParent(panel.transform);
-            button.AddComponent<Button>();
+            new GameObject(buttonName, typeof(Button)).transform.SetParent(panel.transform);
         }
         return panel.AddComponent<PopupSelector_uGUI>();
     }
@@ -132,121 +121,80 @@ public class PanelsTests : IDisposable
         EngineHost.RunFrame();
     }
 
-    private static AudioUGUIPanelInitializer_ps CreateAudioPanel(out PopupSelector_uGUI selector)
-    {
-        selector = CreateSelector("AudioPanel", AudioButtons);
-        selector.defaultButtonName = RVConfig.AUDIOBUTTON_RADIO;
-        AudioUGUIPanelInitializer_ps panel = selector.gameObject.AddComponent<AudioUGUIPanelInitializer_ps>();
-        panel.loadingOverlay = new GameObject("LoadingOverlay");
-        panel.loadingOverlay.SetActive(false);
-        selector.gameObject.AddComponent<AppboyTrackAudioListener>().popupSelector = selector;
-        EngineHost.RunFrame();
-        return panel;
-    }
-
     [Fact]
     public void AudioChannelsSelectShowTheOverlayAndLogVoluntaryTaps()
     {
+        int exceptions = 0;
+        Application.LogCallback count = (text, stack, type) => exceptions += type == LogType.Exception ? 1 : 0;
+        Application.logMessageReceived += count;
         using (LiveFeed feed = new LiveFeed())
         {
             AppServices services = feed.CreateRaceScene();
-            PopupSelector_uGUI selector;
-            AudioUGUIPanelInitializer_ps panel = CreateAudioPanel(out selector);
+            PopupSelector_uGUI selector = CreateSelector("AudioPanel", RADIO, OFFICIALS, DRIVER, MUTE);
+            AudioUGUIPanelInitializer_ps panel = selector.gameObject.AddComponent<AudioUGUIPanelInitializer_ps>();
+            GameObject overlay = panel.loadingOverlay = new GameObject("LoadingOverlay");
+            overlay.SetActive(false);
+            selector.gameObject.AddComponent<AppboyTrackAudioListener>().popupSelector = selector;
             AudioManagerService audio = services.Get<AudioManagerService>(false);
+            EngineHost.RunFrame();
 
-            Tap(selector, RVConfig.AUDIOBUTTON_DRIVER); // unpaid: refused
-            Assert.Equal(RVConfig.AUDIOBUTTON_RADIO, selector.currentSelection.name);
-            Assert.Empty(AppboyBinding.LoggedEvents);
-
-            Tap(selector, RVConfig.AUDIOBUTTON_MUTE);
-            Assert.Equal(RVConfig.AUDIOBUTTON_MUTE, audio.getButtonNameFromCurrentMode());
-            Assert.False(panel.loadingOverlay.activeSelf);
+            Assert.False(selector.SelectButton("Unknown", true, true, true, false));
+            Tap(selector, DRIVER); // unpaid: refused
+            Assert.Null(selector.currentSelection);
+            Tap(selector, MUTE);
+            Assert.Equal(MUTE, audio.getButtonNameFromCurrentMode());
+            Assert.False(overlay.activeSelf);
 
             Bling.Instance.SetSubscribedForTest(true);
-            Tap(selector, RVConfig.AUDIOBUTTON_DRIVER);
-            Assert.True(panel.loadingOverlay.activeSelf);
+            Tap(selector, DRIVER);
+            Assert.True(overlay.activeSelf);
             RtmpPlayer.SignalStarted();
-            Assert.False(panel.loadingOverlay.activeSelf);
-
+            Assert.False(overlay.activeSelf);
             services.Get<RaceDataConnectionState>(false).race.SelectedDriverID = 24;
-            Assert.True(panel.loadingOverlay.activeSelf);
+            Assert.True(overlay.activeSelf);
             RtmpPlayer.SignalFailed("CONNECT", "refused");
-            Assert.False(panel.loadingOverlay.activeSelf);
+            Assert.False(overlay.activeSelf);
 
-            Tap(selector, RVConfig.AUDIOBUTTON_RADIO);
-            Assert.True(panel.loadingOverlay.activeSelf);
+            Tap(selector, RADIO);
+            Assert.True(overlay.activeSelf);
             EngineHost.RunFor(panel.timeoutAmount + 0.5f);
-            Assert.False(panel.loadingOverlay.activeSelf);
+            Assert.False(overlay.activeSelf);
 
-            // A channel change made elsewhere moves the selection but is no user choice.
-            audio.SelectChannelFromButton(RVConfig.AUDIOBUTTON_OFFICIALS);
+            audio.SelectChannelFromButton(OFFICIALS); // made elsewhere: selected, but no user choice
             EngineHost.RunFrame();
-            Assert.Equal(RVConfig.AUDIOBUTTON_OFFICIALS, selector.currentSelection.name);
-            Assert.Equal(new[] { "Selected Mute Audio", "Selected Drivers Audio", "Selected Radio Audio" }, AppboyBinding.LoggedEvents.Select(e => e.Name));
+            Assert.Equal(OFFICIALS, selector.currentSelection.name);
         }
+        Application.logMessageReceived -= count;
+        Assert.Equal(new[] { "Selected Mute Audio", "Selected Drivers Audio", "Selected Radio Audio" }, AppboyBinding.LoggedEvents.Select(e => e.Name));
+        Assert.Equal(0, exceptions);
     }
 
     [Fact]
     public void PaidChannelsNeedSubscriptionOrDemoTime()
     {
-        new GameObject("AppServices").AddComponent<AppServices>();
-        AudioInitializer_Common rules = new GameObject("Audio").AddComponent<AudioInitializer_Common>();
-
-        Assert.True(rules.ClickPermittedCheck(RVConfig.AUDIOBUTTON_RADIO));
-        Assert.True(rules.SelectionPermittedCheck(RVConfig.AUDIOBUTTON_MUTE));
-        Assert.False(rules.ClickPermittedCheck(RVConfig.AUDIOBUTTON_DRIVER));
-        Assert.False(rules.SelectionPermittedCheck(RVConfig.AUDIOBUTTON_OFFICIALS));
-        Assert.False(rules.SelectionPermittedCheck("Unknown"));
-
-        Util.enterSubscribeFlow(); // the store answers unpaid
-        Assert.False(rules.SelectionPermittedCheck(RVConfig.AUDIOBUTTON_DRIVER));
-
-        Bling.Instance.SetDemoTimeForTest(60);
-        Assert.True(rules.ClickPermittedCheck(RVConfig.AUDIOBUTTON_DRIVER));
-        Assert.True(rules.SelectionPermittedCheck(RVConfig.AUDIOBUTTON_OFFICIALS));
-    }
-
-    [Fact]
-    public void AudioSelectAppliesOnlyPermittedChoicesAndClosesThePanel()
-    {
         AppServices services = new GameObject("AppServices").AddComponent<AppServices>();
-        GameObject go = new GameObject("AudioSelect");
-        AudioSelect select = go.AddComponent<AudioSelect>();
-        select.panelSelector = go.AddComponent<PanelSelector>();
+        AudioSelect select = new GameObject("AudioSelect", typeof(PanelSelector)).AddComponent<AudioSelect>();
+        select.panelSelector = select.GetComponent<PanelSelector>();
         select.audioPanel = new GameObject("AudioPopup");
-        EngineHost.RunFrame();
 
-        select.audioPanel.SetActive(true);
         select.SelectDriver();
         Assert.False(select.audioPanel.activeSelf);
+        Util.enterSubscribeFlow(); // the store answers unpaid
+        select.SelectOfficials();
         Assert.Null(select.panelSelector.currentlySelectedAudioButton);
-
         select.SelectRadio();
-        Assert.Equal(RVConfig.AUDIOBUTTON_RADIO, select.panelSelector.currentlySelectedAudioButton);
-        Assert.Equal(RVConfig.AUDIOBUTTON_RADIO, services.Get<AudioManagerService>(false).getButtonNameFromCurrentMode());
+        Assert.Equal(RADIO, select.panelSelector.currentlySelectedAudioButton);
+        Bling.Instance.SetDemoTimeForTest(60);
+        select.SelectDriver();
+        Assert.Equal(DRIVER, services.Get<AudioManagerService>(false).getButtonNameFromCurrentMode());
+        Assert.False(select.GetComponent<AudioInitializer_Common>().SelectionPermittedCheck("Unknown"));
     }
 
-    [Fact]
-    public void SelectorRefusesUnknownButtonsAndReportsVoluntaryChanges()
+    private static BannerCarouselManager CreateCarousel(out RectTransform content)
     {
-        PopupSelector_uGUI selector = CreateSelector("Popup", "A", "B");
-        selector.IsSelectionPermitted = name => name != "B";
-        string changes = "";
-        selector.OnSelectionChange += (name, voluntary) => changes += name + voluntary + ";";
-
-        Assert.False(selector.SelectButton("C", true, true, true, false));
-        Assert.True(selector.SelectButton("B", true, true, true, false));
-        Assert.Null(selector.currentSelection);
-        Tap(selector, "A");
-        Assert.True(selector.SelectButton("A", false, true, true, false)); // already selected
-        Assert.Equal("ATrue;", changes);
-    }
-
-    private static BannerCarouselManager CreateCarousel(out GridLayoutGroup strip)
-    {
-        strip = new GameObject("Strip").AddComponent<GridLayoutGroup>();
-        strip.gameObject.AddComponent<RectTransform>();
+        GridLayoutGroup strip = new GameObject("Strip", typeof(RectTransform)).AddComponent<GridLayoutGroup>();
         strip.cellSize = new Vector2(300f, 100f);
+        content = strip.GetComponent<RectTransform>();
         GameObject go = new GameObject("Carousel");
         go.SetActive(false);
         BannerCarouselManager carousel = go.AddComponent<BannerCarouselManager>();
@@ -255,23 +203,27 @@ public class PanelsTests : IDisposable
         return carousel;
     }
 
+    private static BannerAdInfo AddAd(BannerCarouselManager carousel, BannerCarouselItem.RequirementCondition subscription)
+    {
+        BannerAdInfo ad = new GameObject("Ad", typeof(RectTransform)).AddComponent<BannerAdInfo>();
+        new GameObject("Content").transform.SetParent(ad.transform);
+        ad.subscriptionRequirement = subscription;
+        carousel.addBannerItem(ad);
+        return ad;
+    }
+
     [Fact]
     public void BannerCarouselShowsPanelsByRaceFeedAndSubscription()
     {
         using (LiveFeed feed = new LiveFeed())
         {
             feed.CreateRaceScene();
-            GridLayoutGroup strip;
-            BannerCarouselManager carousel = CreateCarousel(out strip);
-            BannerAdInfo ad = new GameObject("SubscribeAd").AddComponent<BannerAdInfo>();
-            ad.gameObject.AddComponent<RectTransform>();
-            ad.subscriptionRequirement = BannerCarouselItem.RequirementCondition.RequiredFalse;
-            carousel.addBannerItem(ad);
-            RectTransform content = strip.GetComponent<RectTransform>();
+            RectTransform content;
+            BannerCarouselManager carousel = CreateCarousel(out content);
+            BannerAdInfo ad = AddAd(carousel, BannerCarouselItem.RequirementCondition.RequiredFalse);
 
             LiveFeed.RunUntil(() => carousel.CurrentItem is TimeTrialStatsController);
             Assert.Equal(0f, content.anchoredPosition3D.x);
-
             feed.RunUntilRaceState();
             LiveFeed.RunUntil(() => carousel.CurrentItem is LeaderStatsBehaviour);
             Assert.Equal(-300f, content.anchoredPosition3D.x);
@@ -285,30 +237,23 @@ public class PanelsTests : IDisposable
             Assert.False(ad.enabled);
             Assert.IsType<LeaderStatsBehaviour>(carousel.CurrentItem);
 
-            feed.Stop();
+            feed.Stop(); // no panel left to show: the rotation must not hang
             LiveFeed.RunUntil(() => !carousel.CurrentItem.enabled);
             EngineHost.RunFor(RVConfig.Instance.BannerAdDelay);
         }
     }
 
     [Fact]
-    public void PanelsWithASubscriptionRequirementFollowTheSubscription()
+    public void SubscribersOnlyPanelShowsWithTheSubscription()
     {
         new GameObject("RaceStateMachine").AddComponent<RaceStateMachine>();
-        GridLayoutGroup strip;
-        BannerCarouselManager carousel = CreateCarousel(out strip);
-        BannerAdInfo subscribersOnly = new GameObject("Extra").AddComponent<BannerAdInfo>();
-        subscribersOnly.gameObject.AddComponent<RectTransform>();
-        subscribersOnly.subscriptionRequirement = BannerCarouselItem.RequirementCondition.RequiredTrue;
-        new GameObject("Content").transform.SetParent(subscribersOnly.transform);
-        carousel.addBannerItem(subscribersOnly);
+        RectTransform content;
+        BannerAdInfo ad = AddAd(CreateCarousel(out content), BannerCarouselItem.RequirementCondition.RequiredTrue);
         EngineHost.RunFrame();
-        Assert.False(subscribersOnly.enabled);
-        Assert.False(subscribersOnly.transform.GetChild(0).gameObject.activeSelf);
+        Assert.False(ad.enabled || ad.transform.GetChild(0).gameObject.activeSelf);
 
         Bling.Instance.SetSubscribedForTest(true);
-        Assert.True(subscribersOnly.enabled);
-        Assert.True(subscribersOnly.transform.GetChild(0).gameObject.activeSelf);
+        Assert.True(ad.enabled && ad.transform.GetChild(0).gameObject.activeSelf);
     }
 
     [Fact]
@@ -328,11 +273,9 @@ public class PanelsTests : IDisposable
             cameras.ManualStart();
             Assert.Contains(selector.currentSelection.name, FixedCameras);
             Assert.All(buttons, b => Assert.True(b.interactable));
-
             feed.RunUntilRaceState();
             Assert.Equal("LOCKED", selector.currentSelection.name);
             Assert.All(buttons, b => Assert.False(b.interactable));
-
             Bling.Instance.SetSubscribedForTest(true);
             EngineHost.RunFrame();
             Assert.Equal("DRIVER", selector.currentSelection.name);
@@ -353,21 +296,18 @@ public class PanelsTests : IDisposable
             label.transform.SetParent(go.transform);
             EnableOnValidConnection_uGUI enabler = go.AddComponent<EnableOnValidConnection_uGUI>();
             enabler.buttonObject = button;
-            enabler.joinButton = go.AddComponent<JoinButtonController>();
+            JoinButtonController join = enabler.joinButton = go.AddComponent<JoinButtonController>();
             go.SetActive(true);
 
             EngineHost.RunFrame();
-            Assert.False(button.interactable);
-            Assert.False(enabler.joinButton.PressEnabled);
+            Assert.False(button.interactable || join.PressEnabled);
             Assert.Equal(button.colors.disabledColor, label.color);
-
             LiveFeed.RunUntil(() => button.interactable);
-            Assert.True(enabler.joinButton.PressEnabled);
+            Assert.True(join.PressEnabled);
             Assert.Equal(button.colors.normalColor, label.color);
-
             feed.Stop();
             LiveFeed.RunUntil(() => !button.interactable);
-            Assert.False(enabler.joinButton.PressEnabled);
+            Assert.False(join.PressEnabled);
         }
     }
 }

@@ -10,7 +10,7 @@ public class TourTests : IDisposable
 {
     private FlyoverWaypoints track;
 
-    /// <summary>A scene as the track tour holds it: a square of waypoints (closed) and the prefabs.</summary>
+    /// <summary>A scene as the track tour holds it: a closed square of waypoints and the prefabs.</summary>
     public TourTests()
     {
         EngineHost.ClearScene();
@@ -62,11 +62,6 @@ public class TourTests : IDisposable
     {
         var script = new GameObject(typeof(T).Name).AddComponent<T>();
         typeof(T).GetMethod("OnClick").Invoke(script, null);
-    }
-
-    private static float Angle(Vector3 a, Vector3 b)
-    {
-        return (float)(Math.Acos(Math.Clamp(Vector3.Dot(a.normalized, b.normalized), -1f, 1f)) * 180 / Math.PI);
     }
 
     private static float Travelled(float seconds)
@@ -122,9 +117,9 @@ public class TourTests : IDisposable
         var host = FlyoverSingletonFactory.Create(true).GetComponent<FlyoverHost>();
         var camera = host.ZoomAdjuster.transform;
         EngineHost.RunFor(1f);
-        float Yaw() => Angle(host.Dolly.transform.forward, host.DollyMoveStrategy.transform.position - host.Dolly.transform.position);
+        float Facing() => Vector3.Dot(host.Dolly.transform.forward, (host.DollyMoveStrategy.transform.position - host.Dolly.transform.position).normalized);
         EngineHost.Drag(host.gameObject, new Vector2(100, 0), 2);
-        Assert.InRange(Yaw(), 5f, 20f); // turned away from the look target
+        Assert.InRange(Facing(), .94f, .996f); // turned 5-20 degrees away from the look target
         for (int i = 0; i < 3; i++)
         {
             EngineHost.SetTouches(new Touch { position = new Vector2(100 - 10 * i, 0), deltaPosition = new Vector2(-10, 0) },
@@ -138,7 +133,7 @@ public class TourTests : IDisposable
         EngineHost.Drag(host.gameObject, new Vector2(100, 0), 2);
         EngineHost.SetTouches(new Touch { deltaPosition = new Vector2(-50, 0) }, new Touch { position = new Vector2(100, 0), deltaPosition = new Vector2(50, 0) });
         EngineHost.RunFrame();
-        Assert.InRange(Yaw(), 0f, 1f);
+        Assert.True(Facing() > .9998f);
         Assert.Equal(3f, camera.localPosition.z, 3);
     }
 
@@ -198,7 +193,7 @@ public class TourTests : IDisposable
         var dolly = host.Dolly.transform;
         Assert.Equal(new Vector3(100, 5, 50), dolly.position);
         Assert.Equal(point.LookTarget, host.DollyMoveStrategy.transform.position);
-        Assert.InRange(Angle(dolly.forward, point.LookTarget - dolly.position), 0f, 1f);
+        Assert.True(Vector3.Dot(dolly.forward, (point.LookTarget - dolly.position).normalized) > .9998f);
         var popups = GameObject.FindGameObjectsWithTag("popup");
         Assert.Single(popups);
         Assert.Equal("Turn 2", popups[0].GetComponentInChildren<Text>().text);

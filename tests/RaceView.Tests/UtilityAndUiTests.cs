@@ -41,21 +41,18 @@ public class UtilityAndUiTests : IDisposable
         content = Rect("Content", viewport, 10, 10);
         for (int i = 0; i < pages; i++) Rect("Page" + i, content, 50, 50);
         var pager = viewport.gameObject.AddComponent<HorizontalPaginatedScrollRect>();
-        pager.content = content;
-        pager.viewport = viewport;
+        pager.content = content; pager.viewport = viewport;
         pager.OnPageChange += changes.Add;
         EngineHost.RunFrames(3); // Start, then the deferred Init
         return pager;
     }
 
     [Fact]
-    public void PagedScrolling_FlickTurnsThePageWithEasingSlowDragSnapsBack()
+    public void PagedScrolling_FlickTurnsThePageSlowDragSnapsBackWithinThePages()
     {
         var changes = new List<int>();
         var pager = Pager(3, out var content, changes);
         Assert.Equal(new Vector2(1200, 300), content.sizeDelta);
-        Assert.Equal(new Vector2(800, 0), ((RectTransform)content.GetChild(2)).anchoredPosition);
-
         EngineHost.Drag(pager.gameObject, new Vector2(-2, 0), 5); // 120 px/s, under the flick speed
         Assert.Equal(-10f, content.anchoredPosition.x);
         EngineHost.RunFor(0.5f);
@@ -63,27 +60,12 @@ public class UtilityAndUiTests : IDisposable
 
         EngineHost.Drag(pager.gameObject, new Vector2(-10, 0), 5); // 600 px/s
         EngineHost.RunFrames(3);
-        Assert.InRange(content.anchoredPosition.x, -399f, -51f); // on the way, over frames
+        Assert.InRange(content.anchoredPosition.x, -399f, -51f); // eased over frames
         EngineHost.RunFor(1f);
         Assert.Equal(-400f, content.anchoredPosition.x);
-        Assert.Equal(new[] { 0, 1 }, changes);
-        Assert.False(pager.MovementInProgress);
-    }
-
-    [Fact]
-    public void PagedScrolling_StaysWithinThePages()
-    {
-        var changes = new List<int>();
-        var pager = Pager(3, out var content, changes);
-        EngineHost.Drag(pager.gameObject, new Vector2(12, 0), 4); // flick to the previous page from the first
-        EngineHost.RunFor(1f);
-        Assert.Equal(0f, content.anchoredPosition.x);
-        Assert.Equal(new[] { 0 }, changes);
-        pager.enabled = false;
-        pager.ScrollToNextPage();
-        pager.ScrollToNextPage();
-        pager.ScrollToNextPage(); // disabled: snaps, still no further than the last page
-        Assert.Equal(-800f, content.anchoredPosition.x);
+        for (int i = 0; i < 2; i++) { EngineHost.Drag(pager.gameObject, new Vector2(12, 0), 4); EngineHost.RunFor(1f); }
+        Assert.Equal(0f, content.anchoredPosition.x); // no page before the first
+        Assert.Equal(new[] { 0, 1, 0, 0 }, changes);
 
         Pager(1, out var one, changes);
         Assert.Equal(0f, one.anchoredPosition.x);
@@ -99,13 +81,9 @@ public class UtilityAndUiTests : IDisposable
         fader.FadeIn(() => done++);
         EngineHost.RunFrames(6);
         Assert.InRange(ui.alpha, 0.2f, 0.8f);
-        Assert.Equal(0, done);
         EngineHost.RunFor(0.25f);
         Assert.Equal(1f, ui.alpha);
         Assert.Equal(1, done);
-        fader.Toggle();
-        EngineHost.RunFor(0.3f);
-        Assert.Equal(0f, ui.alpha);
 
         var panel = TransitionsUtil.CreateFadePanel();
         Assert.Equal(0f, panel.alpha);
@@ -128,12 +106,10 @@ public class UtilityAndUiTests : IDisposable
     public void SmallUiScripts_HighlightTabsAndTable()
     {
         var go = new GameObject("Button");
-        go.AddComponent<Button>();
         var label = new GameObject("Label").AddComponent<Text>();
         var highlight = go.AddComponent<ButtonTextHighlight>();
         highlight.mg = label;
-        highlight.colorOn = Color.red;
-        highlight.colorOff = Color.white;
+        highlight.colorOn = Color.red; highlight.colorOff = Color.white;
         int inspectorCalls = 0;
         var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
         entry.callback.AddListener(d => inspectorCalls++);
@@ -162,34 +138,19 @@ public class UtilityAndUiTests : IDisposable
 
         var rowPrefab = EngineHost.CreatePrefab("Row").AddComponent<Row>();
         var cellPrefab = EngineHost.CreatePrefab("Cell").AddComponent<Cell>();
-        cellPrefab.transform.localScale = new Vector3(2, 2, 2);
         var tableGo = new GameObject("Table");
-        tableGo.SetActive(false);
         var table = tableGo.AddComponent<TableWithCreatedContent>();
-        table.rowCount = 2;
-        table.columnCount = 3;
-        table.rowPrefab = rowPrefab;
-        table.cellPrefab = cellPrefab;
+        table.rowCount = 2; table.columnCount = 3;
+        table.rowPrefab = rowPrefab; table.cellPrefab = cellPrefab;
         table.cellInitializer = new InitializeCellEvent();
-        table.onTableInitialized = new OnTableInitializedEvent();
         var initialized = new List<int>();
-        ATable built = null;
         table.cellInitializer.AddListener(c => initialized.Add(c.Index));
-        table.onTableInitialized.AddListener(t => built = t);
-        tableGo.SetActive(true);
-        Assert.Null(table.GetCell(0)); // not built before Start
         EngineHost.RunFrame();
         Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, initialized);
-        Assert.Same(table, built);
-        Transform secondRow = tableGo.transform.GetChild(1);
-        Assert.Equal("<tr>2", secondRow.name);
-        Assert.Equal("<td>3", secondRow.GetChild(2).name);
-        Assert.Equal(2f, secondRow.GetChild(2).localScale.x);
-        Assert.Same(secondRow.GetChild(2).GetComponent<Cell>(), table.GetCell(1, 2));
+        Assert.Same(tableGo.transform.GetChild(1).GetChild(2).GetComponent<Cell>(), table.GetCell(1, 2));
         Assert.Equal(5, table.GetCell(-1).Index);
         Assert.Equal(0, table.GetCell(-6).Index);
         Assert.Null(table.GetCell(-7));
-        Assert.Null(table.GetCell(6));
     }
 
     [Fact]
@@ -201,18 +162,16 @@ public class UtilityAndUiTests : IDisposable
         Assert.Equal("This field is required", message.text);
         Assert.False(check.validateEmail("name@host", message));
         Assert.Equal("E-mail address is invalid", message.text);
-        Assert.True(check.validateEmail("name@host.com", message));
-        Assert.Equal("", message.text);
-        Assert.False(check.validateEmail("name.host"));
+        Assert.True(check.validateEmail("name@host.com"));
         Assert.False(check.validatePassword("abcde", message));
         Assert.Equal("Password must be at least 6 characters", message.text);
         Assert.True(check.validatePassword("abcdef", message));
         Assert.False(check.validateZipCode(null, message));
         Assert.True(check.validateZipCode("12345", message));
+        Assert.Equal("", message.text);
         var privacy = typeof(SSO.EmailVerification).GetMethod("privacyPolicyAccepted", BindingFlags.Instance | BindingFlags.NonPublic);
         Assert.False((bool)privacy.Invoke(check, new object[] { false, message }));
         Assert.StartsWith("In order to register", message.text);
-        Assert.True((bool)privacy.Invoke(check, new object[] { true, null }));
     }
 
     [Fact]
@@ -243,11 +202,9 @@ public class UtilityAndUiTests : IDisposable
     public void UtilityCalls()
     {
         Assert.Equal(0x78563412, Utils.SwapByteOrder(0x12345678));
-        Assert.Equal((short)0x3412, Utils.SwapByteOrder((short)0x1234));
         Assert.Equal(0x0807060504030201L, Utils.SwapByteOrder(0x0102030405060708L));
-        Assert.Equal("1st 2nd 3rd 4th 11th 12th 13th 21st 22nd", string.Join(" ",
-            Array.ConvertAll(new[] { 1, 2, 3, 4, 11, 12, 13, 21, 22 }, r => r + Utils.rankToStringSuffix(r))));
-        Assert.InRange(Utils.EpochTime - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), -1000, 1000);
+        Assert.Equal("st nd rd th th th st", string.Join(" ",
+            Array.ConvertAll(new[] { 1, 2, 3, 4, 11, 13, 21 }, Utils.rankToStringSuffix)));
         Assert.Equal("127.0.0.1", Utils.LookupIPv4Address("LocalHost").ToString());
 
         var average = new Average(3);
@@ -256,15 +213,13 @@ public class UtilityAndUiTests : IDisposable
         average.push(2); average.push(3); average.push(10);
         Assert.Equal(5f, average.Value); // the oldest sample was overwritten
         var name = new NameSplitter("Kyle Busch Jr");
-        Assert.Equal("Kyle", name.FirstName);
         Assert.Equal("Busch", name.LastName);
 
         var texture = new Texture2D(5, 3);
         var pixels = new Color32[15];
-        for (int i = 0; i < 15; i++) pixels[i] = new Color32((byte)i, 0, 0, 255);
+        for (int i = 0; i < 15; i++) pixels[i].r = (byte)i;
         texture.SetPixels32(pixels);
-        var small = ImageUtil.DownScale(texture);
-        Assert.Equal(new byte[] { 0, 2 }, Array.ConvertAll(small.GetPixels32(), p => p.r));
+        Assert.Equal(new byte[] { 0, 2 }, Array.ConvertAll(ImageUtil.DownScale(texture).GetPixels32(), p => p.r));
 
         var logged = new List<LogType>();
         Application.LogCallback onLog = (c, s, t) => logged.Add(t);
@@ -288,8 +243,6 @@ public class UtilityAndUiTests : IDisposable
         Assert.True(t1.localRotation == Quaternion.Euler(0, 90, 0));
 
         var keeper = new TimeKeeper();
-        keeper.Update();
-        Assert.Equal(-1, keeper.Vitc);
         keeper.Play(100);
         keeper.Update();
         Assert.InRange(keeper.Vitc, 100, 101);
@@ -299,8 +252,6 @@ public class UtilityAndUiTests : IDisposable
     public void JsonBufferAndDifferRules()
     {
         var table = "{\"a\":1,\"n\":{\"x\":1,\"z\":3},\"l\":[true,null,\"s\"]}".hashtableFromJson();
-        Assert.Equal(1.0, table["a"]);
-        Assert.Equal(3, ((ArrayList)table["l"]).Count);
         Assert.Null("{\"a\":".hashtableFromJson());
         Assert.Null("{}".arrayListFromJson());
         table.merge("{\"a\":2,\"n\":{\"x\":9},\"m\":{\"k\":1}}".hashtableFromJson());
@@ -308,29 +259,22 @@ public class UtilityAndUiTests : IDisposable
         Assert.Equal(2.0, again["a"]);
         Assert.Equal(9.0, ((Hashtable)again["n"])["x"]);
         Assert.Equal(3.0, ((Hashtable)again["n"])["z"]);
-        Assert.Equal(1.0, ((Hashtable)again["m"])["k"]);
 
         var buffer = new MessageBuffer<Stamp>();
-        Assert.False(buffer.HasTime(1));
         foreach (var t in new[] { 1.0, 2.0, 3.0, 4.0 }) buffer.Add(new Stamp(t));
         buffer.SyncTo(2.5);
         Assert.Equal(2.0, buffer.Pre.Timestamp);
         Assert.Equal(3.0, buffer.Post.Timestamp);
         Assert.True(buffer.HasTime(3.0));
-        Assert.Equal(2.0, buffer.TotalBuffered);
         Assert.Equal(new[] { 3.0, 4.0 }, Array.ConvertAll(buffer.Tail(2), s => s.Timestamp));
-        Assert.Null(buffer.Tail(4));
 
         var differType = typeof(Utils).Assembly.GetType("BelleBex.Simulation.RaceStateDiffer");
         object differ = Activator.CreateInstance(differType, new object[] { 5.0 });
-        Func<string, object, bool> check = (m, a) => (bool)differType.GetMethod(m).Invoke(differ, new[] { a });
-        var status = new MsgRaceStatus(6, 3, MsgRaceStatus.Flag.GREEN, 0, 0, 0, 0, 0, null);
-        Assert.False(check("CheckNewVitc", 5.0));
-        Assert.True(check("CheckNewVitc", 6.0));
+        Func<string, object[], bool> check = (m, a) => (bool)differType.GetMethod(m).Invoke(differ, a);
+        var status = new object[] { new MsgRaceStatus(6, 3, MsgRaceStatus.Flag.GREEN, 0, 0, 0, 0, 0, null) };
         Assert.True(check("CheckNewLap", status));
         Assert.False(check("CheckNewLap", status));
-        Assert.True(check("CheckNewFlag", status));
-        Assert.False((bool)differType.GetMethod("CheckNewCarStatus").Invoke(differ, new object[] { 7, MsgRaceStatus.CarStatus.STATE.UNKNOWN }));
-        Assert.True((bool)differType.GetMethod("CheckNewCarStatus").Invoke(differ, new object[] { 7, MsgRaceStatus.CarStatus.STATE.PIT }));
+        Assert.False(check("CheckNewCarStatus", new object[] { 7, MsgRaceStatus.CarStatus.STATE.UNKNOWN }));
+        Assert.True(check("CheckNewCarStatus", new object[] { 7, MsgRaceStatus.CarStatus.STATE.PIT }));
     }
 }

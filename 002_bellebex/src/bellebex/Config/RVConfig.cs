@@ -76,6 +76,7 @@ namespace BelleBex.Config
                 files.Add(WINNER_FILE);
                 _winnerQueued = false;
             }
+            _bannerAds = null;
 
             for (int step = 0; step < files.Count; step++)
             {
@@ -181,10 +182,39 @@ namespace BelleBex.Config
             }
         }
 
+        private List<BannerAdInfo> _bannerAds;
+
         /// <summary>
-        /// Banner ads are not part of the settings yet; the carousel shows only its built-in panels.
+        /// The banner panels of the "bannerAds" entries ({"name", "subscription", "feed"}, the
+        /// requirements by RequirementCondition name), made once per Load; null without the key.
         /// </summary>
-        public List<BannerAdInfo> BannerAds { get { return null; } }
+        public List<BannerAdInfo> BannerAds
+        {
+            get
+            {
+                ArrayList entries = Lookup("bannerAds") as ArrayList;
+                if (_bannerAds == null && entries != null)
+                {
+                    _bannerAds = new List<BannerAdInfo>();
+                    foreach (Hashtable entry in entries)
+                    {
+                        GameObject panel = new GameObject((string)entry["name"]);
+                        panel.AddComponent<RectTransform>();
+                        BannerAdInfo ad = panel.AddComponent<BannerAdInfo>();
+                        ad.subscriptionRequirement = Requirement(entry["subscription"]);
+                        ad.feedRequirement = Requirement(entry["feed"]);
+                        _bannerAds.Add(ad);
+                    }
+                }
+                return _bannerAds;
+            }
+        }
+
+        private static BannerCarouselItem.RequirementCondition Requirement(object name)
+        {
+            return name == null ? BannerCarouselItem.RequirementCondition.None
+                : (BannerCarouselItem.RequirementCondition)Enum.Parse(typeof(BannerCarouselItem.RequirementCondition), (string)name);
+        }
 
         /// <summary>
         /// The current race's drivers, in cup rank order.

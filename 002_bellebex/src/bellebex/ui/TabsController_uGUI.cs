@@ -6,6 +6,7 @@ namespace bellebex.ui
 {
     /// <summary>
     /// Tabs of a panel: turning one tab's toggle on shows its content and turns the other tabs off.
+    /// Each content starts shown only when its toggle is on.
     /// </summary>
     public class TabsController_uGUI : MonoBehaviour
     {
@@ -25,6 +26,10 @@ namespace bellebex.ui
                 if (tab == null)
                     continue;
                 TabButton current = tab;
+                if (tab.content != null)
+                {
+                    tab.content.SetActive(tab.toggle.isOn);
+                }
                 tab.toggle.onValueChanged.AddListener(isOn => OnTabToggled(current, isOn));
             }
         }
