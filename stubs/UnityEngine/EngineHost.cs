@@ -17,6 +17,7 @@ namespace UnityEngine
         // Frames of deltaTime until at least `seconds` have passed.
         public static void RunFor(float seconds, float deltaTime = 1f / 60)
         {
+            if (deltaTime <= 0f) throw new System.ArgumentOutOfRangeException(nameof(deltaTime), "must be > 0");
             double end = Time.s_UnscaledTime + seconds - 1e-6;
             while (Time.s_UnscaledTime < end) EngineLoop.RunFrame(deltaTime);
         }

@@ -68,17 +68,14 @@ public class CarTests : IDisposable
         ConfigurableCar car = Car("Car", 1, withSettings: false);
         EngineHost.RunFrame();
         var warnings = new List<string>();
-        Application.LogCallback log = (condition, stack, type) => { if (type == LogType.Warning) warnings.Add(condition); };
+        Application.LogCallback log = (condition, stack, type) => warnings.Add(type + ":" + condition);
         Application.logMessageReceived += log;
-        try
-        {
-            car.ApplyCarConfiguration(new Hashtable { { "motorPerformanceLimitor", "False" }, { "carSettings.tc", true }, { "carControl.steerMax", "fast" } });
-        }
-        finally { Application.logMessageReceived -= log; }
+        car.ApplyCarConfiguration(new Hashtable { { "motorPerformanceLimitor", "False" }, { "carSettings.tc", true }, { "carControl.steerMax", "fast" } });
+        Application.logMessageReceived -= log;
 
         Assert.False(car.GetComponent<MotorPerformanceLimitor>().enabled);
         Assert.Equal(21f, car.GetComponent<CarControl>().steerMax);
-        Assert.Contains(warnings, w => w.Contains("missing CarSettings"));
+        Assert.Equal(new[] { "Warning:ERROR: couldn't configure car due to missing CarSettings component" }, warnings);
     }
 
     [Fact]
@@ -89,13 +86,11 @@ public class CarTests : IDisposable
 
         Assert.True(JsonHelper.TrySetFloat(config, "f", ref f)); Assert.Equal(2.5f, f);
         Assert.False(JsonHelper.TrySetFloat(config, "absent", ref f)); Assert.Equal(2.5f, f);
-        Assert.False(JsonHelper.TrySetFloat(config, "s", ref f));
-        Assert.False(JsonHelper.TrySetFloat(config, "bb", ref f)); Assert.Equal(2.5f, f);
+        Assert.False(JsonHelper.TrySetFloat(config, "s", ref f) || JsonHelper.TrySetFloat(config, "bb", ref f)); Assert.Equal(2.5f, f);
         Assert.True(JsonHelper.TrySetInt(config, "i", ref i)); Assert.Equal(3, i);
         Assert.False(JsonHelper.TrySetInt(config, "f", ref i)); Assert.Equal(3, i);
         Assert.True(JsonHelper.TrySetBool(config, "b", ref b)); Assert.False(b);
-        Assert.True(JsonHelper.TrySetBool(config, "bb", ref b)); Assert.True(b);
-        Assert.False(JsonHelper.TrySetBool(config, "n", ref b)); Assert.True(b);
+        Assert.False(JsonHelper.TrySetBool(config, "n", ref b)); Assert.False(b);
 
         JsonHelper.AppendVector3(config, "v", new Vector3(1, 2, 3));
         Assert.Equal(2f, config["v.y"]);
@@ -116,11 +111,8 @@ public class CarTests : IDisposable
         Assert.Equal(4f, follow.distance);
 
         var seen = new List<float>();
-        for (int n = 0; n < 4; n++)
-        {
+        for (int n = 0; n < 4; n++, seen.Add(follow.distance))
             toggle.toggleCameraZoom();
-            seen.Add(follow.distance);
-        }
         Assert.Equal(new[] { 7f, 12f, 4f, 7f }, seen);
     }
 

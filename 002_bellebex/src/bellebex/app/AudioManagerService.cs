@@ -116,7 +116,10 @@ namespace bellebex.app
             string url = RVConfig.Instance.GetSettingString("audioStreams." + info.channelName);
             if (info.channelName == RVConfig.CHANNEL_DRIVER)
             {
-                url = string.Format(url, watchedRace != null ? Car.IDToString(watchedRace.SelectedDriverID) : string.Empty);
+                // No selected driver (-1): the driver channel has no car to stream.
+                Race race = ConnectedRace();
+                int carID = race != null ? race.SelectedDriverID : -1;
+                url = string.Format(url, carID >= 0 ? Car.IDToString(carID) : string.Empty);
             }
             RtmpPlayer.Play(url);
         }
@@ -126,8 +129,7 @@ namespace bellebex.app
         /// </summary>
         void Update()
         {
-            RaceDataConnectionState connection = GetComponent<RaceDataConnectionState>();
-            Race race = connection != null ? connection.race : null;
+            Race race = ConnectedRace();
             if (race != watchedRace)
             {
                 if (watchedRace != null)
@@ -140,6 +142,12 @@ namespace bellebex.app
                     watchedRace.SelectedDriverChanged += OnSelectedDriverChanged;
                 }
             }
+        }
+
+        private Race ConnectedRace()
+        {
+            RaceDataConnectionState connection = GetComponent<RaceDataConnectionState>();
+            return connection != null ? connection.race : null;
         }
 
         void OnDestroy()
