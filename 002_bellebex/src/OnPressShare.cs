@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The share button's content: the text to share, the optional image (a local file path, used on
-/// Android) and the car number of the driver shared, which the share tracking reports.
+/// The share button's content: the text to share, the optional image (a local file path) and
+/// the car number of the driver shared, which the share tracking reports.
 /// </summary>
 public class OnPressShare : MonoBehaviour
 {

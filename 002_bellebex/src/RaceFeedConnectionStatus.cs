@@ -23,11 +23,6 @@ public static class RaceFeedConnectionStatus
 
     public static string Message { get; private set; } = string.Empty;
 
-    /// <summary>
-    /// 0..1, e.g. the share of reconnect attempts used.
-    /// </summary>
-    public static float Progress { get; private set; }
-
     public static bool IsReceivingData
     {
         get { return Current == Status.CONNECTED; }
@@ -47,7 +42,6 @@ public static class RaceFeedConnectionStatus
         Status old = Current;
         Current = status;
         Message = message;
-        Progress = progress;
 
         if (old != status && OnChange != null)
         {

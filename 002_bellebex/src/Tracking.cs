@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Omniture analytics. Actions, screens and the subscription flow entry are handed to OmnitureIOs with
+/// Analytics tracking. Actions, screens and the subscription flow entry are handed to OmnitureIOs with
 /// their Prop/eVar pairs in its CSV format: an action carries its context in eVar13 and its value in
 /// Prop13, a screen its tag in eVar4 (the subscription flow adds its entry point in Prop10).
 /// </summary>
@@ -91,7 +91,7 @@ public class Tracking
         public static readonly SubscriptionFlowEntryPoints HOMESCREEN = new SubscriptionFlowEntryPoints("HOMESCREEN");
     }
 
-    /// <summary> A screen, named by the Omniture tag set on the component that shows it. </summary>
+    /// <summary> A screen, named by the analytics tag set on the component that shows it. </summary>
     public sealed class Screen
     {
         public readonly string value;

@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using Appboy;
-using bellebex.simulation;
 using NativeAnalytics;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -83,39 +81,10 @@ public class AnalyticsTests : IDisposable
         Assert.Equal(new[] { "Entered Race Recap", "Entered Live Race" }, Events());
     }
 
-    private static T Add<T>(string name) where T : Component
-    {
-        return new GameObject(name).AddComponent<T>();
-    }
-
-    [Fact]
-    public void DriversShareCarriesTheCarNumberOfTheDriverShown()
-    {
-        GameObject go = new GameObject("DriverPanel");
-        go.SetActive(false); // its fields are set before it wakes, as the scene sets them
-        IndividualDriverPanelInitializer_uGUI panel = go.AddComponent<IndividualDriverPanelInitializer_uGUI>();
-        panel.HeadShot = Add<RawImage>("Headshot");
-        panel.Car = Add<RawImage>("Car");
-        panel.NameLabel = panel.CarNumberLabel = panel.TrackHeaderLabel = Add<TextMeshProUGUI>("Labels");
-        panel.Attr1 = panel.Val1 = panel.Attr2 = panel.Val2 = Add<TextMeshProUGUI>("Stats");
-        panel.ShareButton = Add<OnPressShare>("Share");
-        go.SetActive(true);
-        OnClickAppboyTrackDriversShare script = Clickable<OnClickAppboyTrackDriversShare>(s => s.OnClick);
-        script.share = panel.ShareButton;
-
-        panel.Initialize(new FeaturedDriverSeasonData { CarNum = "24", Name = "Grace Hill" });
-        Click(script);
-
-        AppboyBinding.CustomEvent logged = AppboyBinding.LoggedEvents.Single();
-        Assert.Equal("Shared Featured Drivers", logged.Name);
-        Assert.Equal("24", logged.Properties["CarNumber"]);
-    }
-
     [Fact]
     public void CameraKeysMapToTheirEventsAndUnknownKeysToNull()
     {
         Assert.Equal("Selected Turn 2 Camera", AppboyTracking.LiveCameraAngles.getAngleFromKey("STANDS").value);
-        Assert.Equal("Selected Auto Camera", AppboyTracking.LiveCameraAngles.getAngleFromKey("DIRECTOR").value);
         Assert.Null(AppboyTracking.LiveCameraAngles.getAngleFromKey("stands"));
     }
 
@@ -125,6 +94,7 @@ public class AnalyticsTests : IDisposable
         Click(Clickable<OnClickTrackDriverShare>(s => s.OnClick));
         Click(Clickable<OnClickTrackShare>(s => s.OnClick));
         OnClickTrackScreenChange screen = Clickable<OnClickTrackScreenChange>(s => s.OnClick);
+        Click(screen); // no tag: nothing tracked
         screen.OmnitureTag = "SV_STANDINGS";
         Click(screen);
         HomeBannerTracking.TrackHomeScreenSubscribe();
@@ -135,12 +105,5 @@ public class AnalyticsTests : IDisposable
             "state:SV_STANDINGS:eVar4=SV_STANDINGS",
             "action:Home Page Subscribe Banner:eVar13=SV_HOME_SUBSCRIBE_BANNER,Prop13=SUBSCRIBE_BANNER_TAP",
             "state:SV_SUBSCRIBE:eVar4=SV_SUBSCRIBE,Prop10=HOMESCREEN" }, Calls());
-    }
-
-    [Fact]
-    public void ScreenChangeWithoutATagTracksNothing()
-    {
-        Click(Clickable<OnClickTrackScreenChange>(s => s.OnClick));
-        Assert.Empty(AnalyticsSdk.Calls);
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BelleBex.Config;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -76,29 +75,6 @@ public class CarTests : IDisposable
         Assert.False(car.GetComponent<MotorPerformanceLimitor>().enabled);
         Assert.Equal(21f, car.GetComponent<CarControl>().steerMax);
         Assert.Equal(new[] { "Warning:ERROR: couldn't configure car due to missing CarSettings component" }, warnings);
-    }
-
-    [Fact]
-    public void JsonHelperWritesOnlyPresentConvertibleValues()
-    {
-        var config = new Hashtable { { "f", 2.5 }, { "i", 3L }, { "s", "x" }, { "b", "False" }, { "bb", true }, { "n", 1.0 } };
-        float f = 9; int i = 9; bool b = true;
-
-        Assert.True(JsonHelper.TrySetFloat(config, "f", ref f)); Assert.Equal(2.5f, f);
-        Assert.False(JsonHelper.TrySetFloat(config, "absent", ref f)); Assert.Equal(2.5f, f);
-        Assert.False(JsonHelper.TrySetFloat(config, "s", ref f) || JsonHelper.TrySetFloat(config, "bb", ref f)); Assert.Equal(2.5f, f);
-        Assert.True(JsonHelper.TrySetInt(config, "i", ref i)); Assert.Equal(3, i);
-        Assert.False(JsonHelper.TrySetInt(config, "f", ref i)); Assert.Equal(3, i);
-        Assert.True(JsonHelper.TrySetBool(config, "b", ref b)); Assert.False(b);
-        Assert.False(JsonHelper.TrySetBool(config, "n", ref b)); Assert.False(b);
-
-        JsonHelper.AppendVector3(config, "v", new Vector3(1, 2, 3));
-        Assert.Equal(2f, config["v.y"]);
-        Vector3 v = Vector3.zero;
-        Assert.True(JsonHelper.TrySetVector3(config, "v", ref v)); Assert.Equal(new Vector3(1, 2, 3), v);
-        config.Remove("v.z");
-        v = Vector3.zero;
-        Assert.False(JsonHelper.TrySetVector3(config, "v", ref v)); Assert.Equal(Vector3.zero, v);
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Appboy;
 using BelleBex;
 using BelleBex.Config;
 using BelleBex.Data.Messages;
@@ -21,8 +22,7 @@ public class FeaturedDriverTests : IDisposable
     public FeaturedDriverTests()
     {
         EngineHost.ClearScene();
-        var loading = RVConfig.Instance.Load(null, null);
-        while (loading.MoveNext()) { }
+        LiveFeed.LoadSettings();
 
         var go = new GameObject("DriverPanel");
         go.SetActive(false);
@@ -73,6 +73,14 @@ public class FeaturedDriverTests : IDisposable
         Assert.Equal("Follow #2 Anna Berg live in RaceView!", panel.ShareButton.ShareContent);
         Assert.Equal("content://" + pitCar, panel.ShareButton.OptionalAndroidShareTexturePath);
         Assert.Equal("2", panel.ShareButton.CarNumber);
+
+        AppboyBinding.LoggedEvents.Clear();
+        var track = new GameObject("ShareTracking").AddComponent<OnClickAppboyTrackDriversShare>();
+        track.share = panel.ShareButton;
+        track.OnClick();
+        AppboyBinding.CustomEvent logged = AppboyBinding.LoggedEvents.Single();
+        Assert.Equal("Shared Featured Drivers", logged.Name);
+        Assert.Equal("2", logged.Properties["CarNumber"]);
     }
 
     [Fact]

@@ -1,9 +1,7 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using BelleBex.Config;
 using BelleBex.Data;
 using BelleBex.Data.Messages;
@@ -18,57 +16,25 @@ using Xunit;
 /// <summary>The live race feed (job 4) and browser messages (job 5) against the RacecastFeed stand-in.</summary>
 public class FeedTests : IDisposable
 {
-    private readonly string _shippedDir = Application.streamingAssetsPath;
-    private static readonly string RaceFile = Path.Combine(AppContext.BaseDirectory, "race.txt");
-    private readonly string _dir = Path.Combine(Path.GetTempPath(), "rv-feed-" + Guid.NewGuid().ToString("N"));
-    private RacecastFeedServer _server;
+    private LiveFeed _feed;
 
-    public FeedTests()
-    {
-        EngineHost.ClearScene();
-        Directory.CreateDirectory(_dir);
-    }
+    public FeedTests() => EngineHost.ClearScene();
 
     public void Dispose()
     {
-        _server?.Stop();
         EngineHost.ClearScene();
-        Application.streamingAssetsPath = _shippedDir;
-        LoadSettings();
-        Directory.Delete(_dir, true);
+        _feed?.Dispose();
     }
 
-    /// <summary>Starts the stand-in at 10x speed; the shipped settings, with a settings file of the test's merged over them, point at it.</summary>
+    /// <summary>Starts the stand-in at 10x speed; a settings file of the test's, merged over the shipped one, points at it.</summary>
     private void StartFeed(string scheme, RaceScript script = null)
     {
-        _server = new RacecastFeedServer(0, script ?? RaceScript.Load(RaceFile), 10);
-        _server.Start();
-        LoadSettings();
-        string feed = scheme + "://127.0.0.1:" + _server.Port + (scheme == "ws" ? "/racecast" : "");
-        File.WriteAllText(Path.Combine(_dir, RVConfig.SETTINGS_FILE),
+        _feed = new LiveFeed(script, 10);
+        string feed = scheme + "://127.0.0.1:" + _feed.Port + (scheme == "ws" ? "/racecast" : "");
+        File.WriteAllText(Path.Combine(Application.streamingAssetsPath, RVConfig.SETTINGS_FILE),
             "{ \"feed\": \"" + feed + "\", \"reconnectAttempts\": 2, \"reconnectInterval\": 0.5 }");
-        Application.streamingAssetsPath = _dir;
-        LoadSettings();
+        LiveFeed.LoadSettings();
         Assert.Equal(feed, RVConfig.Instance.Feed);
-    }
-
-    private static void LoadSettings()
-    {
-        IEnumerator load = RVConfig.Instance.Load(null, null);
-        while (load.MoveNext()) { }
-    }
-
-    /// <summary>Runs frames (with real time passing for the socket) until done or 10 s.</summary>
-    private static bool RunUntil(Func<bool> done, Action everyFrame = null)
-    {
-        DateTime end = DateTime.UtcNow.AddSeconds(10);
-        while (!done() && DateTime.UtcNow < end)
-        {
-            everyFrame?.Invoke();
-            EngineHost.RunFrame(0.05f);
-            Thread.Sleep(10);
-        }
-        return done();
     }
 
     [Theory]
@@ -90,7 +56,7 @@ public class FeedTests : IDisposable
         try
         {
             manager.Update();   // a first frame while the socket is still opening
-            Assert.True(RunUntil(() => records.OfType<LapInfoRacecastRecord>().Any() && records.OfType<CarStatsRacecastRecord>().Any(), manager.Update));
+            LiveFeed.RunUntil(() => records.OfType<LapInfoRacecastRecord>().Any() && records.OfType<CarStatsRacecastRecord>().Any(), manager.Update);
 
             Assert.True(manager.IsConnectionAlive());
             Assert.True(manager.IsConnectionStreaming());
@@ -137,7 +103,7 @@ public class FeedTests : IDisposable
         new GameObject("AppServices").AddComponent<AppServices>();
         RaceDataConnectionState connection = AppServices.Instance.Get<RaceDataConnectionState>(true);
 
-        Assert.True(RunUntil(() => connection.race.NonInterpolatedRaceStatus != null));
+        LiveFeed.RunUntil(() => connection.race.NonInterpolatedRaceStatus != null);
         Assert.True(connection.IsConnected);
         Assert.Equal(4, connection.race.Drivers.Count);
 
@@ -147,10 +113,9 @@ public class FeedTests : IDisposable
         RaceFeedConnectionStatus.OnChange += onChange;
         try
         {
-            _server.Stop();
-            _server = null;
-            Assert.True(RunUntil(() => RaceFeedConnectionStatus.Current == RaceFeedConnectionStatus.Status.DISCONNECTED,
-                () => { if (!messages.Contains(RaceFeedConnectionStatus.Message)) messages.Add(RaceFeedConnectionStatus.Message); }));
+            _feed.Stop();
+            LiveFeed.RunUntil(() => RaceFeedConnectionStatus.Current == RaceFeedConnectionStatus.Status.DISCONNECTED,
+                () => { if (!messages.Contains(RaceFeedConnectionStatus.Message)) messages.Add(RaceFeedConnectionStatus.Message); });
         }
         finally
         {
@@ -216,7 +181,7 @@ public class FeedTests : IDisposable
         try
         {
             manager.ProcessBrowserMessage(Convert.ToBase64String(payload.ToArray()));
-            Assert.True(RunUntil(() => status != null && position != null && lines != null, manager.Update));
+            LiveFeed.RunUntil(() => status != null && position != null && lines != null, manager.Update);
         }
         finally
         {
@@ -247,8 +212,8 @@ public class FeedTests : IDisposable
     [Fact]
     public void RecordsSplitAcrossReadsOfAReusedBufferAreAssembledWhole()
     {
-        byte[] stream = Framed("1 status 2 1 0 0 0.1 | 24 1 0 0 0 200 90 0 9000 80 0.5 64 | 2 1 1 1 0 190 90 0 9000 80 0.4 64",
-            "1 cup | 24 1020 | 2 998");
+        byte[] stream = RacecastFeedServer.Frame(new byte[] { 99, 1, 2, 3 }).Concat(Framed("1 status 2 1 0 0 0.1 | 24 1 0 0 0 200 90 0 9000 80 0.5 64 | 2 1 1 1 0 190 90 0 9000 80 0.4 64",
+            "1 cup | 24 1020 | 2 998")).ToArray();
         var assembler = new RacecastRecordAssembler();
         List<Message<IMessageBody>> messages = Assemble(assembler);
 
@@ -261,11 +226,12 @@ public class FeedTests : IDisposable
             assembler.BytesReceived(null, buffer, length);
         }
 
-        Assert.Equal(2, messages.Count);
-        var status = (MsgRaceStatus)messages[0].Body;
-        Assert.Equal(MessageType.RACE_STATUS, messages[0].Type);
+        Assert.Equal(3, messages.Count);
+        Assert.Null(messages[0]); // an unknown record type is skipped
+        var status = (MsgRaceStatus)messages[1].Body;
+        Assert.Equal(MessageType.RACE_STATUS, messages[1].Type);
         Assert.Equal(1, status.GetCarStatusByID(2).LapsOffLeader);
-        Assert.Equal(998, ((CupInfoRacecastRecord)((MsgRacecast)messages[1].Body).rec).GetCarByID(2).points);
+        Assert.Equal(998, ((CupInfoRacecastRecord)((MsgRacecast)messages[2].Body).rec).GetCarByID(2).points);
     }
 
     [Theory]
@@ -289,20 +255,5 @@ public class FeedTests : IDisposable
         var record = (CupInfoRacecastRecord)((MsgRacecast)Assert.Single(messages).Body).rec;
         Assert.Equal(cars, record.cars.Length);
         Assert.Equal(cars * 3, record.GetCarByID(cars).points);
-    }
-
-    [Fact]
-    public void UnknownRecordTypeIsSkipped()
-    {
-        byte[] unknown = RacecastFeedServer.Frame(new byte[] { 99, 1, 2, 3 });
-        byte[] stream = unknown.Concat(Framed("1 lap | 9 31.5")).ToArray();
-        var assembler = new RacecastRecordAssembler();
-        List<Message<IMessageBody>> messages = Assemble(assembler);
-
-        assembler.BytesReceived(null, stream, stream.Length);
-
-        Assert.Equal(2, messages.Count);
-        Assert.Null(messages[0]);
-        Assert.Equal(31.5, ((LapInfoRacecastRecord)((MsgRacecast)messages[1].Body).rec).cars[0].lastLapTime);
     }
 }

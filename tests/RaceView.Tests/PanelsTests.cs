@@ -22,11 +22,13 @@ internal sealed class LiveFeed : IDisposable
 {
     private static readonly string ShippedDir = Application.streamingAssetsPath;
     private readonly string _dir = Path.Combine(Path.GetTempPath(), "rv-panels-" + Guid.NewGuid().ToString("N"));
-    private readonly RacecastFeedServer _server = new RacecastFeedServer(0, RaceScript.Load(Path.Combine(AppContext.BaseDirectory, "race.txt")));
+    private readonly RacecastFeedServer _server;
     private bool _running = true;
+    public int Port => _server.Port;
 
-    public LiveFeed()
+    public LiveFeed(RaceScript script = null, double speed = 1)
     {
+        _server = new RacecastFeedServer(0, script ?? RaceScript.Load(Path.Combine(AppContext.BaseDirectory, "race.txt")), speed);
         _server.Start();
         Directory.CreateDirectory(_dir);
         string settings = File.ReadAllText(Path.Combine(ShippedDir, RVConfig.SETTINGS_FILE));
@@ -50,13 +52,14 @@ internal sealed class LiveFeed : IDisposable
     }
 
     /// <summary>Runs frames at the pace of the clock until done (15 s at most).</summary>
-    public static void RunUntil(Func<bool> done)
+    public static void RunUntil(Func<bool> done, Action everyFrame = null)
     {
         DateTime start = DateTime.UtcNow, last = start;
         while (!done())
         {
             Assert.True((DateTime.UtcNow - start).TotalSeconds < 15, "timed out");
             Thread.Sleep(10);
+            everyFrame?.Invoke();
             EngineHost.RunFrame((float)(DateTime.UtcNow - last).TotalSeconds);
             last = DateTime.UtcNow;
         }

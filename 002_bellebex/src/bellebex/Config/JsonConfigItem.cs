@@ -38,7 +38,7 @@ namespace BelleBex.Config
 
             if (text != null)
             {
-                // MiniJSON's decode may throw or give null on bad input; either way it is a parse error.
+                // The JSON decode may throw or give null on bad input; either way it is a parse error.
                 try
                 {
                     Data = text.hashtableFromJson();

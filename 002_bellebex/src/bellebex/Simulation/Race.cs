@@ -16,11 +16,10 @@ namespace BelleBex.Simulation
     /// </summary>
     public class Race : IRaceData
     {
-        public const float DEFAULT_BUFFER_MS = 2000f;
+        private const float BUFFER_MS = 2000f;
 
         private readonly DataStream _stream;
         private readonly string _feedAddress;
-        private readonly float _bufferMS;
 
         private readonly TimeKeeper _timeKeeper = new TimeKeeper();
         private MessageBuffer<MsgRaceStatus> _raceStatuses = new MessageBuffer<MsgRaceStatus>();
@@ -38,11 +37,10 @@ namespace BelleBex.Simulation
         public event Action<MsgRaceStatus> OnUpdatedNonInterpolatedRaceStatus = s => { };
         public event Action<int> SelectedDriverChanged = id => { };
 
-        public Race(DataStream stream, string feedAddress, float bufferMS = DEFAULT_BUFFER_MS)
+        public Race(DataStream stream, string feedAddress)
         {
             _stream = stream;
             _feedAddress = feedAddress;
-            _bufferMS = bufferMS;
 
             _stream.DriverList += OnDriverList;
             _stream.RaceStatus += OnRaceStatus;
@@ -74,7 +72,7 @@ namespace BelleBex.Simulation
 
         public bool IsLive { get { return !_ended; } }
 
-        public float BufferMS { get { return _bufferMS; } }
+        public float BufferMS { get { return BUFFER_MS; } }
 
         public string FeedAddress { get { return _feedAddress; } }
 
@@ -208,7 +206,7 @@ namespace BelleBex.Simulation
 
             // Playback starts at the first status and is set back to BufferMS behind the feed
             // whenever it runs ahead of the newest status or more than two buffers behind it.
-            double buffer = _bufferMS / 1000.0;
+            double buffer = BUFFER_MS / 1000.0;
             if (Vitc < 0 || Vitc > status.Timestamp || Vitc < status.Timestamp - 2 * buffer)
             {
                 _timeKeeper.Play(Math.Max(_raceStatuses.OldestTime, status.Timestamp - buffer));

@@ -124,7 +124,6 @@ namespace BelleBex.Data.Messages
             UNDEFINED = 0,
             GREEN = 1,
             YELLOW = 2,
-            RED = 3,
             WHITE = 4,
             CHECKERED = 5
         }
@@ -142,9 +141,7 @@ namespace BelleBex.Data.Messages
             {
                 UNKNOWN = 0,
                 RUNNING = 1,
-                PIT = 2,
-                OUT = 3,
-                FINISHED = 4
+                PIT = 2
             }
 
             public readonly int carID;
