@@ -66,7 +66,6 @@ public partial class MiniJSON
             case null: w.WriteNullValue(); break;
             case string s: w.WriteStringValue(s); break;
             case bool b: w.WriteBooleanValue(b); break;
-            case char c: w.WriteStringValue(c.ToString()); break;
             case IDictionary d:
                 w.WriteStartObject();
                 foreach (DictionaryEntry entry in d)

@@ -3,7 +3,5 @@ namespace UnityEngine.EventSystems
 {
     public partial class BaseEventData
     {
-        public bool used { get; private set; }
-        public void Use() { used = true; }
     }
 }

@@ -15,18 +15,16 @@ namespace UnityEngine
         /// </summary>
         public static void Drag(GameObject target, Vector2 delta, int moves, float deltaTime = 1f / 60)
         {
-            var data = new PointerEventData { pointerDrag = target, dragging = true };
+            var data = new PointerEventData();
             RunFrame(deltaTime);
             foreach (var h in Handlers<IBeginDragHandler>(target)) h.OnBeginDrag(data);
             for (int i = 0; i < moves; i++)
             {
                 RunFrame(deltaTime);
                 data.delta = delta;
-                data.position += delta;
                 foreach (var h in Handlers<IDragHandler>(target)) h.OnDrag(data);
             }
             RunFrame(deltaTime);
-            data.dragging = false;
             foreach (var h in Handlers<IEndDragHandler>(target)) h.OnEndDrag(data);
         }
 

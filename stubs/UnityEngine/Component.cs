@@ -21,17 +21,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
 
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) =>
-            m_GameObject.GetComponentInChildren(type, includeInactive);
-
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
-
-        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) =>
-            m_GameObject.GetComponentsInChildren(type, includeInactive);
 
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
 

@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public static void LogError(object message, Object context) => Write(LogType.Error, message, context);
 
-        public static void LogException(Exception exception) => LogException(exception, null);
-
         public static void LogException(Exception exception, Object context)
         {
             string condition = exception.GetType().Name + ": " + exception.Message;

@@ -7,8 +7,6 @@ namespace UnityEngine
 
         Material m_Material;
 
-        public Font() : this("") { }
-
         public Font(string name) { this.name = name; }
 
         public Material material

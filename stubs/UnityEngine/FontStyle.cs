@@ -3,9 +3,6 @@ namespace UnityEngine
 {
     public enum FontStyle
     {
-        Normal,
-        Bold,
-        Italic,
-        BoldAndItalic
+        Normal
     }
 }

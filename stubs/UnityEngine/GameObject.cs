@@ -78,10 +78,7 @@ namespace UnityEngine
                 return m_Transform;
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (needed != null && !needed.IsAbstract && GetComponent(needed) == null) AddComponent(needed);
-            }
+                if (req.m_Type0 != null && !req.m_Type0.IsAbstract && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             Component component = (Component)Activator.CreateInstance(componentType, true);
             Attach(component);
             if (component is MonoBehaviour script) EngineLoop.Refresh(script);

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public partial class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
+        public virtual int width { get; }
     }
 }

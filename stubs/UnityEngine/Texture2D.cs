@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine.Texture2D, not the engine: a pixel array (art is blank). LoadImage
-// keeps the encoded bytes and takes the size from a PNG header; nothing is decoded.
+// checks for PNG or JPEG bytes and takes the size from a PNG header; nothing is decoded.
 namespace UnityEngine
 {
     public partial class Texture2D : Texture
@@ -7,7 +7,6 @@ namespace UnityEngine
         int m_Width;
         int m_Height;
         Color32[] m_Pixels;
-        byte[] m_EncodedData;
 
         public Texture2D(int width, int height)
         {
@@ -15,12 +14,9 @@ namespace UnityEngine
             Resize(width, height);
         }
 
-        public override int width { get => m_Width; set { } }
+        public override int width => m_Width;
 
-        public override int height { get => m_Height; set { } }
-
-        // The bytes last given to LoadImage.
-        internal byte[] encodedData => m_EncodedData;
+        public int height => m_Height;
 
         void Resize(int width, int height)
         {
@@ -45,7 +41,6 @@ namespace UnityEngine
             bool png = data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G';
             bool jpeg = data.Length >= 3 && data[0] == 0xFF && data[1] == 0xD8 && data[2] == 0xFF;
             if (!png && !jpeg) return false;
-            m_EncodedData = (byte[])data.Clone();
             if (png) Resize(BigEndian(data, 16), BigEndian(data, 20));
             return true;
         }
