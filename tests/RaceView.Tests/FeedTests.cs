@@ -52,16 +52,20 @@ public class FeedTests : IDisposable
         stream.CarPosition += positions.Add;
         stream.Racecast += r => records.Add(r.rec);
         stream.DriverList += d => drivers = d;
+        // The feed comes up only after the app's first connection attempt has failed.
+        _feed.Stop();
+        RaceFeedConnectionStatus.Set(RaceFeedConnectionStatus.Status.DISCONNECTED, string.Empty, 0f);
         var manager = new DataManager(stream);
         try
         {
-            manager.Update();   // a first frame while the socket is still opening
+            LiveFeed.RunUntil(() => RaceFeedConnectionStatus.Current == RaceFeedConnectionStatus.Status.CONNECTING, manager.Update);
+            _feed.Start();
             LiveFeed.RunUntil(() => records.OfType<LapInfoRacecastRecord>().Any() && records.OfType<CarStatsRacecastRecord>().Any(), manager.Update);
 
             Assert.True(manager.IsConnectionAlive());
             Assert.True(manager.IsConnectionStreaming());
             Assert.Equal(RaceFeedConnectionStatus.Status.CONNECTED, RaceFeedConnectionStatus.Current);
-            // The configured drivers reach the stream on a normal start.
+            // The configured drivers reach the stream on the attempt that connects.
             Assert.Equal(new[] { 2, 9, 18, 24 }, drivers.Value.drivers.Select(d => d.carID).OrderBy(id => id));
 
             // Second status of the script (1.00 s): car 24 leads, car 2 is 0.02 s behind.

@@ -76,6 +76,12 @@ internal sealed class LiveFeed : IDisposable
         _running = false;
     }
 
+    public void Start()
+    {
+        _server.Start();
+        _running = true;
+    }
+
     public void Dispose()
     {
         EngineHost.ClearScene();
@@ -151,10 +157,12 @@ public class PanelsTests : IDisposable
             Bling.Instance.SetSubscribedForTest(true);
             Tap(selector, DRIVER);
             Assert.True(overlay.activeSelf);
+            Assert.Null(RtmpPlayer.CurrentUrl); // no driver selected: nothing to stream
             RtmpPlayer.SignalStarted();
             Assert.False(overlay.activeSelf);
             services.Get<RaceDataConnectionState>(false).race.SelectedDriverID = 24;
             Assert.True(overlay.activeSelf);
+            Assert.Equal("rtmp://127.0.0.1:1935/live/driver24", RtmpPlayer.CurrentUrl);
             RtmpPlayer.SignalFailed("CONNECT", "refused");
             Assert.False(overlay.activeSelf);
 
@@ -240,9 +248,32 @@ public class PanelsTests : IDisposable
             Assert.False(ad.enabled);
             Assert.IsType<LeaderStatsBehaviour>(carousel.CurrentItem);
 
-            feed.Stop(); // no panel left to show: the rotation must not hang
+            // The race connection shut down: the feed is not live and no panel is left to show,
+            // so the rotation must not hang.
+            UnityEngine.Object.Destroy(AppServices.Instance.Get<RaceDataConnectionState>(false));
+            EngineHost.RunFrame();
+            Assert.Equal(RaceFeedConnectionStatus.Status.DISCONNECTED, RaceFeedConnectionStatus.Current);
             LiveFeed.RunUntil(() => !carousel.CurrentItem.enabled);
             EngineHost.RunFor(RVConfig.Instance.BannerAdDelay);
+        }
+    }
+
+    [Fact]
+    public void CarouselOpenedAgainRotatesLiveConfiguredPanels()
+    {
+        using (new LiveFeed())
+        {
+            File.WriteAllText(Path.Combine(Application.streamingAssetsPath, RVConfig.SETTINGS_FILE), "{ \"bannerAds\": [ { \"name\": \"Ad1\" }, { \"name\": \"Ad2\" } ] }");
+            LiveFeed.LoadSettings();
+            new GameObject("RaceStateMachine").AddComponent<RaceStateMachine>();
+            RectTransform content;
+            UnityEngine.Object.Destroy(CreateCarousel(out content).gameObject);
+            EngineHost.RunFrame();
+
+            BannerCarouselManager carousel = CreateCarousel(out content);
+            LiveFeed.RunUntil(() => carousel.CurrentItem != null && carousel.CurrentItem.name == "Ad1");
+            EngineHost.RunFor(RVConfig.Instance.BannerAdDelay);
+            Assert.Equal("Ad2", carousel.CurrentItem.name);
         }
     }
 

@@ -186,14 +186,15 @@ namespace BelleBex.Config
 
         /// <summary>
         /// The banner panels of the "bannerAds" entries ({"name", "subscription", "feed"}, the
-        /// requirements by RequirementCondition name), made once per Load; null without the key.
+        /// requirements by RequirementCondition name), made once per Load and again after a
+        /// carousel has destroyed them; null without the key.
         /// </summary>
         public List<BannerAdInfo> BannerAds
         {
             get
             {
                 ArrayList entries = Lookup("bannerAds") as ArrayList;
-                if (_bannerAds == null && entries != null)
+                if (entries != null && (_bannerAds == null || _bannerAds.Exists(ad => ad == null)))
                 {
                     _bannerAds = new List<BannerAdInfo>();
                     foreach (Hashtable entry in entries)

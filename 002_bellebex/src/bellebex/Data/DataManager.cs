@@ -68,12 +68,6 @@ namespace BelleBex.Data
                 // Feed URI from config; "ws" selects the websocket path, any other scheme connects
                 // as a plain socket.
                 ConnectSocketClient(new Host(BelleBex.Config.RVConfig.Instance.Feed));
-
-                //##################################################################
-                // Workaround for the lack a message from the EDF to provide base args which
-                // are important for determining the driver list
-                _inputQueue.Enqueue(new Message<IMessageBody>(MessageType.DRIVER_LIST, 0.0, new MsgDriverList(RVConfig.Instance.Drivers.ToArray())));
-                //#####################################################################
             }
         }
 
@@ -155,6 +149,12 @@ namespace BelleBex.Data
                 host.port,
                 _websocketAssembler != null ? WebSocketAssembler.GetHello(host.websocketPath, host.host) : null);
             _racecastAssembler = new RacecastRecordAssembler();
+
+            //##################################################################
+            // Workaround for the lack a message from the EDF to provide base args which
+            // are important for determining the driver list
+            _inputQueue.Enqueue(new Message<IMessageBody>(MessageType.DRIVER_LIST, 0.0, new MsgDriverList(RVConfig.Instance.Drivers.ToArray())));
+            //#####################################################################
 
             if (_websocketAssembler != null)
             {
@@ -353,6 +353,7 @@ namespace BelleBex.Data
             {
                 _client.Shutdown();
             }
+            RaceFeedConnectionStatus.Set(RaceFeedConnectionStatus.Status.DISCONNECTED, "Disconnected...", 0);
             OnDestroy();
         }
 

@@ -204,12 +204,12 @@ namespace BelleBex.Simulation
             _raceStatuses.Add(status);
             _lastRaceStatus = status;
 
-            // Playback starts at the first status and is set back to BufferMS behind the feed
-            // whenever it runs ahead of the newest status or more than two buffers behind it.
+            // Playback starts BufferMS behind the first status and is set back to BufferMS behind
+            // the newest whenever it runs ahead of it or more than two buffers behind it.
             double buffer = BUFFER_MS / 1000.0;
-            if (Vitc < 0 || Vitc > status.Timestamp || Vitc < status.Timestamp - 2 * buffer)
+            if (_raceStatuses.Count == 1 || Vitc > status.Timestamp || Vitc < status.Timestamp - 2 * buffer)
             {
-                _timeKeeper.Play(Math.Max(_raceStatuses.OldestTime, status.Timestamp - buffer));
+                _timeKeeper.Play(status.Timestamp - buffer);
             }
             OnUpdatedNonInterpolatedRaceStatus(status);
         }

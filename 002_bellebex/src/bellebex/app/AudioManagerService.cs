@@ -108,7 +108,10 @@ namespace bellebex.app
         private void PlayCurrentChannel()
         {
             ChannelInfo info = currentAudioChannelInfo;
-            if (info.channelName == CHANNEL_MUTE)
+            Race race = ConnectedRace();
+            int carID = race != null ? race.SelectedDriverID : -1;
+            // Mute, or the driver channel with no selected driver (-1): nothing to stream.
+            if (info.channelName == CHANNEL_MUTE || (info.channelName == RVConfig.CHANNEL_DRIVER && carID < 0))
             {
                 RtmpPlayer.Stop();
                 return;
@@ -116,10 +119,7 @@ namespace bellebex.app
             string url = RVConfig.Instance.GetSettingString("audioStreams." + info.channelName);
             if (info.channelName == RVConfig.CHANNEL_DRIVER)
             {
-                // No selected driver (-1): the driver channel has no car to stream.
-                Race race = ConnectedRace();
-                int carID = race != null ? race.SelectedDriverID : -1;
-                url = string.Format(url, carID >= 0 ? Car.IDToString(carID) : string.Empty);
+                url = string.Format(url, Car.IDToString(carID));
             }
             RtmpPlayer.Play(url);
         }
