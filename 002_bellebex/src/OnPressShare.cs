@@ -1,4 +1,5 @@
 using UnityEngine;
+using Prime31;
 
 /// <summary>
 /// The share button's content: the text to share, the optional image (a local file path) and
@@ -9,4 +10,12 @@ public class OnPressShare : MonoBehaviour
     public string ShareContent;
     public string OptionalAndroidShareTexturePath;
     public string CarNumber;
+
+    /// <summary>
+    /// Hands the text and the optional image to the device's share sheet.
+    /// </summary>
+    public void OnClick()
+    {
+        EtceteraAndroid.share(ShareContent, OptionalAndroidShareTexturePath);
+    }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Prime31.EtceteraAndroid (the Prime31 Android plugin for native alerts and web views): there is no
+// Stand-in for Prime31.EtceteraAndroid (the Prime31 Android plugin for native alerts, web views and the share sheet): there is no
 // device here, so each call records what the device would show in Shown (and logs it).
 using System.Collections.Generic;
 using UnityEngine;
@@ -23,6 +23,11 @@ namespace Prime31
         public static void inlineWebViewShow(string url, int x, int y, int width, int height)
         {
             Record("inline webview " + url + " at " + x + "," + y + " size " + width + "x" + height);
+        }
+
+        public static void share(string text, string imagePath)
+        {
+            Record("share " + text + (imagePath != null ? " | " + imagePath : string.Empty));
         }
 
         private static void Record(string shown)

@@ -8,6 +8,7 @@ using BelleBex.Config;
 using BelleBex.Data.Messages;
 using BelleBex.Simulation.CarBits;
 using bellebex.simulation;
+using Prime31;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -73,6 +74,8 @@ public class FeaturedDriverTests : IDisposable
         Assert.Equal("Follow #2 Anna Berg live in RaceView!", panel.ShareButton.ShareContent);
         Assert.Equal("content://" + pitCar, panel.ShareButton.OptionalAndroidShareTexturePath);
         Assert.Equal("2", panel.ShareButton.CarNumber);
+        panel.ShareButton.OnClick();
+        Assert.Equal("share Follow #2 Anna Berg live in RaceView! | content://" + pitCar, EtceteraAndroid.Shown.Last());
 
         AppboyBinding.LoggedEvents.Clear();
         var track = new GameObject("ShareTracking").AddComponent<OnClickAppboyTrackDriversShare>();
@@ -105,7 +108,8 @@ public class FeaturedDriverTests : IDisposable
     {
         var share = new GameObject("TourShare").AddComponent<InitializeTrackTourShare>();
         EngineHost.RunFrame();
-        Assert.Equal("Take a tour of the track in RaceView!", share.GetComponent<OnPressShare>().ShareContent);
+        share.GetComponent<OnPressShare>().OnClick();
+        Assert.Equal("share Take a tour of the track in RaceView!", EtceteraAndroid.Shown.Last());
     }
 
     private static Queue<MsgDriverList.Driver> ThreeDrivers()

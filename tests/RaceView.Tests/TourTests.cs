@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using bellebex.unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -173,36 +174,54 @@ public class TourTests : IDisposable
     }
 
     [Fact]
-    public void PointOfInterestFromJsonTeleportsTurnsToItsTargetAndPopsUp()
+    public void TrackTourFromHomeIsInteractiveWithAShowButtonPerPointOfInterest()
     {
-        var json = (Hashtable)MiniJSON.jsonDecode(@"{""position"": {""x"": 100, ""y"": 5, ""z"": 50}, ""menuTitle"": ""Turn 2"",
-            ""description"": ""Fast"", ""imageURL"": ""http://127.0.0.1/t2.png"", ""lookTarget"": {""x"": 120, ""y"": 5, ""z"": 80}}");
-        var point = new PointOfInterestData(json);
-        PointOfInterestFactory.Create(point, track.transform);
-        Assert.Equal(new Vector3(120, 5, 80), PointOfInterestLookTargetFactory.Create(point.LookTarget, track.transform).transform.position);
-        var host = FlyoverSingletonFactory.Create(true).GetComponent<FlyoverHost>();
+        LiveFeed.LoadSettings(); // the shipped points: Start / Finish with a look target, Turn 1 without
+        new GameObject("Navigation").AddComponent<NavigationController>();
+        var tourPanel = EngineHost.CreatePrefab("TourPanel");
+        var loader = tourPanel.AddComponent<InteractiveFlyoverLoader>();
+        loader.ButtonParent = EngineHost.CreatePrefab("Buttons", tourPanel.transform).transform;
+        var showButton = EngineHost.CreatePrefab("ShowButton");
+        showButton.AddComponent<Button>();
+        EngineHost.CreatePrefab("Label", showButton.transform).AddComponent<Text>();
+        loader.ShowButtonPrefab = showButton.AddComponent<OnClickShowPointOfInterest>();
+        var home = new GameObject("Home").AddComponent<HomeButtonController>();
+        home.FlyoverPrefab = tourPanel;
+
+        home.navigateToFlyover();
         EngineHost.RunFor(1f);
-
-        var show = new GameObject("Show").AddComponent<OnClickShowPointOfInterest>();
-        show.Point = point;
-        show.Action = () => FlyoverMoveStrategySwitcher.Instance.LookAtTarget(point.LookTarget);
-        show.OnClick();
-        show.OnClick();
-        EngineHost.RunFor(2f);
-
+        var host = FlyoverHost.Instance;
+        Assert.True(host.Interactive);
         var dolly = host.Dolly.transform;
-        Assert.Equal(new Vector3(100, 5, 50), dolly.position);
-        Assert.Equal(point.LookTarget, host.DollyMoveStrategy.transform.position);
-        Assert.True(Vector3.Dot(dolly.forward, (point.LookTarget - dolly.position).normalized) > .9998f);
+        float Facing(Vector3 target) => Vector3.Dot(dolly.forward, (target - dolly.position).normalized);
+        EngineHost.Drag(host.gameObject, new Vector2(100, 0), 2);
+        Assert.True(Facing(host.DollyMoveStrategy.transform.position) < .996f);
+
+        Assert.Equal(2, track.PointsOfInterestPopupSpawners.Length);
+        Assert.Single(track.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("LookTarget"));
+        var buttons = UnityEngine.Object.FindObjectOfType<InteractiveFlyoverLoader>().ButtonParent.GetComponentsInChildren<OnClickShowPointOfInterest>();
+        Assert.Equal(new[] { "Start / Finish", "Turn 1" }, buttons.Select(b => b.GetComponentInChildren<Text>().text));
+
+        var lookTarget = new Vector3(150, 0, 0);
+        buttons[0].GetComponent<Button>().onClick.Invoke();
+        buttons[0].GetComponent<Button>().onClick.Invoke();
+        EngineHost.RunFor(2f);
+        Assert.Equal(new Vector3(165, 12, 0), dolly.position);
+        Assert.Equal(lookTarget, host.DollyMoveStrategy.transform.position);
+        Assert.True(Facing(lookTarget) > .9998f);
         var popups = GameObject.FindGameObjectsWithTag("popup");
         Assert.Single(popups);
-        Assert.Equal("Turn 2", popups[0].GetComponentInChildren<Text>().text);
+        Assert.Equal("Start / Finish", popups[0].GetComponentInChildren<Text>().text);
+
+        buttons[1].GetComponent<Button>().onClick.Invoke();
+        Assert.Same(host.DollyMoveStrategy, host.StrategySwitcher.Current);
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("popup").Length);
 
         Click<OnClickClearPopups>();
         EngineHost.RunFrame();
         Assert.Empty(GameObject.FindGameObjectsWithTag("popup"));
         Click<OnClickResetTour>();
         EngineHost.RunFor(1f);
-        Assert.NotEqual(point.LookTarget, host.DollyMoveStrategy.transform.position);
+        Assert.NotEqual(lookTarget, host.DollyMoveStrategy.transform.position);
     }
 }

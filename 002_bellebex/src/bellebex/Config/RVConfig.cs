@@ -182,6 +182,26 @@ namespace BelleBex.Config
             }
         }
 
+        /// <summary>
+        /// The track tour's points of interest, one per "pointsOfInterest" entry; empty without the key.
+        /// </summary>
+        public List<PointOfInterestData> PointsOfInterest
+        {
+            get
+            {
+                List<PointOfInterestData> points = new List<PointOfInterestData>();
+                ArrayList entries = Lookup("pointsOfInterest") as ArrayList;
+                if (entries != null)
+                {
+                    foreach (Hashtable entry in entries)
+                    {
+                        points.Add(new PointOfInterestData(entry));
+                    }
+                }
+                return points;
+            }
+        }
+
         private List<BannerAdInfo> _bannerAds;
 
         /// <summary>
