@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// One panel of the banner carousel. Its requirements tell the carousel when it may show: on the
 /// subscription (Bling) and on the live feed. EnableItem/DisableItem show and hide its content (the
-/// panel keeps its cell in the strip); LoadItem/UnLoadItem mark it rotated in and out.
+/// panel keeps its cell in the strip). LoadItem/UnLoadItem are called as it rotates in and out; a
+/// plain panel has nothing to load.
 /// </summary>
 public class BannerCarouselItem : MonoBehaviour
 {
@@ -13,8 +14,6 @@ public class BannerCarouselItem : MonoBehaviour
 
     public RequirementCondition subscriptionRequirement = RequirementCondition.None;
     public RequirementCondition feedRequirement = RequirementCondition.None;
-
-    public bool IsLoaded { get; private set; }
 
     public RequirementCondition getRequirement(RequirementType type)
     {
@@ -33,12 +32,10 @@ public class BannerCarouselItem : MonoBehaviour
 
     public virtual void LoadItem()
     {
-        IsLoaded = true;
     }
 
     public virtual void UnLoadItem()
     {
-        IsLoaded = false;
     }
 
     public virtual void DestroyItem()

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
@@ -15,7 +14,16 @@ public static class WWWExt
     /// </summary>
     public static string HashURL(string url)
     {
-        return Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(url)));
+        using (MD5 md5 = MD5.Create())
+        {
+            byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(url));
+            StringBuilder hex = new StringBuilder();
+            foreach (byte b in hash)
+            {
+                hex.Append(b.ToString("x2"));
+            }
+            return hex.ToString();
+        }
     }
 
     /// <summary>

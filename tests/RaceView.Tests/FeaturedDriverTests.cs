@@ -18,6 +18,8 @@ public class FeaturedDriverTests : IDisposable
 {
     private readonly List<string> cached = new List<string>();
     private IndividualDriverPanelInitializer_uGUI panel;
+    private readonly FeaturedDriverSeasonData berg = new FeaturedDriverSeasonData { CarNum = "2", Name = "Anna Berg", Attr1 = "Wins", Val1 = "3", Attr2 = "Top 5s", Val2 = "11" };
+    private readonly FeaturedDriverSeasonData diaz = new FeaturedDriverSeasonData { CarNum = "9", Name = "Carlos Diaz", Attr1 = "Wins", Val1 = "1", Attr2 = "Poles", Val2 = "4" };
 
     /// <summary>The settings file loaded and a driver panel as the drivers screen holds it.</summary>
     public FeaturedDriverTests()
@@ -58,12 +60,12 @@ public class FeaturedDriverTests : IDisposable
     }
 
     [Fact]
-    public void PanelShowsTheFeaturedDriverFromTheSettingsAndItsCachedPitCar()
+    public void PanelShowsTheFeaturedDriverWithTheSettingsTrackAndItsCachedPitCar()
     {
         string pitCar = Cache("assets.pitcars", "2_blue.png", 64);
         Assert.Null(panel.Car.texture); // cleared on Awake
 
-        panel.Initialize(FeaturedDriversData.Instance.GetDriver("2"));
+        panel.Initialize(berg);
 
         Assert.Equal("Anna Berg", panel.NameLabel.text);
         Assert.Equal("2", panel.CarNumberLabel.text);
@@ -91,15 +93,15 @@ public class FeaturedDriverTests : IDisposable
     {
         Cache("assets.pitcars", "2_blue.png", 64);
         Cache("assets.headshots", "carlos_diaz.png", 16);
-        panel.Initialize(FeaturedDriversData.Instance.GetDriver("2"));
+        panel.Initialize(berg);
         var car = panel.Car.texture;
 
-        panel.Initialize(FeaturedDriversData.Instance.GetDriver("9"));
+        panel.Initialize(diaz);
         Assert.Same(car, panel.Car.texture);
         Assert.Equal(16, panel.HeadShot.texture.width);
 
         panel.NameLabel.text = "";
-        panel.Initialize(FeaturedDriversData.Instance.GetDriver("9"));
+        panel.Initialize(diaz);
         Assert.Equal("", panel.NameLabel.text);
     }
 

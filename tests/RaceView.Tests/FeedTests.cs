@@ -13,7 +13,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The live race feed (job 4) and browser messages (job 5) against the RacecastFeed stand-in.</summary>
+/// <summary>The live race feed and browser messages against the RacecastFeed stand-in.</summary>
 public class FeedTests : IDisposable
 {
     private LiveFeed _feed;

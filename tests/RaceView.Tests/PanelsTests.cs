@@ -238,7 +238,6 @@ public class PanelsTests : IDisposable
             feed.RunUntilRaceState();
             LiveFeed.RunUntil(() => carousel.CurrentItem is LeaderStatsBehaviour);
             Assert.Equal(-300f, content.anchoredPosition3D.x);
-            Assert.False(carousel.PreviousItem.IsLoaded);
             EngineHost.RunFor(RVConfig.Instance.BannerAdDelay);
             Assert.Same(ad, carousel.CurrentItem);
             Assert.Equal(-600f, content.anchoredPosition3D.x);

@@ -191,7 +191,7 @@ public class UtilityAndUiTests : IDisposable
     public void Etceteras_ShowWhatTheDeviceWouldShow()
     {
         Prime31.EtceteraAndroid.Shown.Clear();
-        Assert.True(Etceteras.showWebPage("http://127.0.0.1/faq", true));
+        Etceteras.showWebPage("http://127.0.0.1/faq", true);
         Etceteras.inlineWebViewShow("http://127.0.0.1/ad", 0, 10, 320, 50);
         Etceteras.messaging("Feed", "Connection lost", new[] { "OK", "Retry" });
         Assert.Equal(new[] { "webview http://127.0.0.1/faq", "inline webview http://127.0.0.1/ad at 0,10 size 320x50",

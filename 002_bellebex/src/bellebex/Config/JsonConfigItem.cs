@@ -7,7 +7,7 @@ using BelleBex.Util;
 namespace BelleBex.Config
 {
     /// <summary>
-    /// A config item read from a local JSON file (a path or a file:// URL). After Load, Data holds
+    /// A config item read from a local JSON file. After Load, Data holds
     /// the decoded object, or Error tells why there is none.
     /// </summary>
     public class JsonConfigItem : IConfigItem
@@ -24,11 +24,10 @@ namespace BelleBex.Config
             Data = null;
             yield return null;
 
-            string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? new Uri(url).LocalPath : url;
             string text = null;
             try
             {
-                text = File.ReadAllText(path);
+                text = File.ReadAllText(url);
             }
             catch (Exception e)
             {

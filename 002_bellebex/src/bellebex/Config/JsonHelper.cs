@@ -27,7 +27,7 @@ namespace BelleBex.Config
         public static bool TrySetInt(Hashtable config, string key, ref int value)
         {
             double number;
-            if (!TryGetNumber(config[key], out number) || number != Math.Floor(number))
+            if (!TryGetNumber(config[key], out number))
             {
                 return false;
             }
@@ -74,16 +74,12 @@ namespace BelleBex.Config
         }
 
         /// <summary>
-        /// Numbers of any numeric type, or strings holding one (invariant culture); bools are not numbers.
+        /// Floats and ints as the car writes them, doubles as the JSON decoder gives them.
         /// </summary>
         private static bool TryGetNumber(object entry, out double number)
         {
             number = 0;
-            if (entry is string)
-            {
-                return double.TryParse((string)entry, NumberStyles.Float, CultureInfo.InvariantCulture, out number);
-            }
-            if (entry is float || entry is double || entry is decimal || entry is int || entry is long || entry is short || entry is byte)
+            if (entry is float || entry is double || entry is int)
             {
                 number = Convert.ToDouble(entry, CultureInfo.InvariantCulture);
                 return true;

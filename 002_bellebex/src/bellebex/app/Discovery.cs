@@ -9,15 +9,14 @@ namespace bellebex.app
     {
         /// <summary>
         /// The scene object at hierarchy path "a/b/c", inactive ones included; "a" may sit anywhere
-        /// in the hierarchy unless the path starts with '/', which ties it to a root. Null when none.
+        /// in the hierarchy. Null when none.
         /// </summary>
         public static GameObject FindInAll(string path)
         {
-            bool rooted = path.StartsWith("/");
-            string[] parts = path.TrimStart('/').Split(new char[] { '/' }, 2);
+            string[] parts = path.Split(new char[] { '/' }, 2);
             foreach (Transform t in Object.FindObjectsOfType<Transform>(true))
             {
-                if (t.name != parts[0] || (rooted && t.parent != null))
+                if (t.name != parts[0])
                 {
                     continue;
                 }

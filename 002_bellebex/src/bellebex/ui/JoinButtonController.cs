@@ -3,7 +3,7 @@ using UnityEngine;
 namespace bellebex.ui
 {
     /// <summary>
-    /// The join button of the live race; presses count only while PressEnabled is set.
+    /// The join button of the live race; PressEnabled holds whether it may be pressed.
     /// </summary>
     public class JoinButtonController : MonoBehaviour
     {

@@ -76,10 +76,6 @@ namespace BelleBex.Data.Messages
                 index += 4;
                 int carCount = BitConverter.ToInt32 (message, index);
                 index += 4;
-                // Each car record holds eight ints, two doubles and two floats.
-                if (carCount < 0 || carCount > (message.Length - index) / (8 * 4 + 2 * 8 + 2 * 4)) {
-                    throw new ArgumentOutOfRangeException ("carCount", carCount, "Car count exceeds the message payload.");
-                }
 
                 CarStatus[] cars = new CarStatus[carCount];
                 for (int i = 0; i < carCount; ++i) {
