@@ -22,8 +22,7 @@ public class InteractiveFlyoverLoader : MonoBehaviour
 		{
 			PointOfInterestFactory.Create(point, track);
 
-			var button = Instantiate(ShowButtonPrefab) as OnClickShowPointOfInterest;
-			button.transform.SetParent(ButtonParent, false);
+			OnClickShowPointOfInterest button = Instantiate(ShowButtonPrefab, ButtonParent);
 			button.GetComponentInChildren<Text>().text = point.MenuTitle;
 			button.GetComponent<Button>().onClick.AddListener(button.OnClick);
 			button.Point = point;
