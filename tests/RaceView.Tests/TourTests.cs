@@ -188,8 +188,12 @@ public class TourTests : IDisposable
         var home = new GameObject("Home").AddComponent<HomeButtonController>();
         home.FlyoverPrefab = tourPanel;
 
-        home.navigateToFlyover();
-        EngineHost.RunFor(1f);
+        for (int opening = 0; opening < 3; opening++) // opened, left by the back button's call, opened again
+        {
+            if (opening > 0) { NavigationController.Instance.Pop(); EngineHost.RunFrame(); }
+            home.navigateToFlyover();
+            EngineHost.RunFor(1f);
+        }
         var host = FlyoverHost.Instance;
         Assert.True(host.Interactive);
         var dolly = host.Dolly.transform;
