@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's UnityEngine.Object (base of every engine object), not the engine:
 // null-comparison of destroyed objects, Destroy at the end of the frame, Instantiate, FindObjectOfType.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -53,14 +52,6 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
-        {
-            List<Object> found = EngineLoop.FindSceneObjects(typeof(T), includeInactive);
-            T[] result = new T[found.Count];
-            for (int i = 0; i < result.Length; i++) result[i] = (T)found[i];
-            return result;
-        }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
             Cloner.Clone(original, null, true, position, rotation);

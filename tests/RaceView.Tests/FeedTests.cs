@@ -154,6 +154,8 @@ public class FeedTests : IDisposable
     {
         StartFeed("tcp", RaceScript.Parse(new[] { "0 cup | 2 10" }));
         var stream = new DataStream();
+        stream.DoGUITelemetry(true); // no subscriber yet
+        stream.DoGUIDriverLine(true);
         MsgRaceStatus status = null;
         MsgCarPosition position = null;
         MsgDriverLines lines = null;
@@ -246,7 +248,8 @@ public class FeedTests : IDisposable
         string cup = "1 cup" + string.Concat(Enumerable.Range(1, cars).Select(i => " | " + i + " " + (i * 3)));
         byte[] frame = RacecastFeedServer.WebSocketFrame(Framed(cup));
         Assert.Equal(cars > 8000 ? 127 : 126, frame[1]);
-        byte[] bytes = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 101 Switching Protocols\r\nUpgrade: websocket\r\n\r\n").Concat(frame).ToArray();
+        byte[] emptyPing = { 0x89, 0 };
+        byte[] bytes = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 101 Switching Protocols\r\nUpgrade: websocket\r\n\r\n").Concat(emptyPing).Concat(frame).ToArray();
 
         var websocket = new WebSocketAssembler();
         var assembler = new RacecastRecordAssembler();
@@ -254,7 +257,8 @@ public class FeedTests : IDisposable
         List<Message<IMessageBody>> messages = Assemble(assembler);
         int half = bytes.Length / 2;
         websocket.BytesReceived(null, bytes.Take(half).ToArray(), half);
-        websocket.BytesReceived(null, bytes.Skip(half).ToArray(), bytes.Length - half);
+        // A reused receive buffer still holds a whole frame past the bytes of this read.
+        websocket.BytesReceived(null, bytes.Skip(half).Concat(frame).ToArray(), bytes.Length - half);
 
         var record = (CupInfoRacecastRecord)((MsgRacecast)Assert.Single(messages).Body).rec;
         Assert.Equal(cars, record.cars.Length);

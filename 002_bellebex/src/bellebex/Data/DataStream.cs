@@ -29,12 +29,8 @@ namespace BelleBex.Data
         public event Action<MsgExtendedPit> ExtendedPit = a => { };
         public event Action<MsgRacecast> Racecast = a => { };
 
-		/// <summary>
-		/// These two have no default handler, so DoGUITelemetry and DoGUIDriverLine throw
-		/// NullReferenceException when nobody has subscribed.
-		/// </summary>
-		public event Action<bool> GUITelemetry;
-		public event Action<bool> GUIDriverLine;
+		public event Action<bool> GUITelemetry = a => { };
+		public event Action<bool> GUIDriverLine = a => { };
 
         public void DoExtendedPit(MsgExtendedPit pitMsg)
         {

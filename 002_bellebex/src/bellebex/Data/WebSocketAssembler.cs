@@ -26,7 +26,7 @@ namespace BelleBex.Data
 
         public void BytesReceived(object sender, byte[] bytes, int length)
         {
-            foreach (byte b in bytes) { AddByte(b); }
+            for (int i = 0; i < length; i++) { AddByte(bytes[i]); }
         }
 
         public void AddByte(byte b)
@@ -85,6 +85,13 @@ namespace BelleBex.Data
 
                     ResetFrameAndPayload();
                 }
+            }
+
+            // A frame with no payload, such as an empty ping or close, is complete with its header.
+            if (_headerBytesRead == WebSocketFrame.MINIMUM_HEADER_BYTES + _frame.ExtendedPayloadLengthBytes + _frame.MaskBytes && _frame.ResolvedPayloadLength == 0)
+            {
+                AssembledPayload(new byte[0]);
+                ResetFrameAndPayload();
             }
         }
 

@@ -199,6 +199,8 @@ namespace BelleBex.Simulation.CarBits
 
             Mesh mesh = telemetryBoard.GetComponent<MeshFilter>().mesh;
             mesh.Clear();
+            // Reading the filter's mesh made a copy for this board; it is replaced below.
+            UnityEngine.Object.Destroy(mesh);
 
             // A fresh mesh replaces the board's mesh; vertex 0 is the tip moved each frame, and
             // vertices 1 and 2 form the fixed base at pointerTopHeight.
@@ -268,7 +270,8 @@ namespace BelleBex.Simulation.CarBits
         }
         private void ChangeDriverName3DText()
         {
-            GameObject driverNameTextMesh = bellebex.app.Discovery.FindInAll(telemetryBoard.name + "/Telemetry_DriverName/Text");
+            Transform driverNameText = telemetryBoard.transform.Find("Telemetry_DriverName/Text");
+            GameObject driverNameTextMesh = driverNameText != null ? driverNameText.gameObject : null;
 
             if ((bool)driverNameTextMesh)
             {
@@ -310,7 +313,7 @@ namespace BelleBex.Simulation.CarBits
             float normalSize = 0.127f;
 
             // Unlike ChangeDriverName3DText, this lookup is not checked before use.
-            GameObject driverNameTextMesh = bellebex.app.Discovery.FindInAll(telemetryBoard.name + "/Telemetry_DriverName/Text");
+            GameObject driverNameTextMesh = telemetryBoard.transform.Find("Telemetry_DriverName/Text").gameObject;
 
             if (driverNameLength > limitForSecondRow)
             {
