@@ -59,11 +59,15 @@ public class ButtonTextHighlight : MonoBehaviour
     }
 
     /// <summary>
-    /// While the pointer is held down, the label shows colorOn. It reverts to colorOff on release.
+    /// While the pointer is held down on an interactable button, the label shows colorOn. It
+    /// reverts to colorOff on release.
     /// </summary>
     public void OnPointerDownDelegate(PointerEventData eventData)
     {
-        mg.color = colorOn;
+        if (button.interactable)
+        {
+            mg.color = colorOn;
+        }
     }
 
     public void OnPointerUpDelegate(PointerEventData eventData)

@@ -57,11 +57,8 @@ public class IndividualDriverPanelInitializer_uGUI : MonoBehaviour
     void LoadPitCar(string carNum, RACE_ID_TYPE raceIDType)
 	{
 		Texture2D carTexture = RVResources.LoadPitCar( carNum, raceIDType );
-		// A missing texture keeps whatever car image was shown before.
-		if ( carTexture != null )
-		{
-			Car.texture = carTexture;
-		}
+		// A missing texture clears the image, so the previous driver's car is not shown.
+		Car.texture = carTexture;
 	}
 	
 	void SetupHeader(FeaturedDriverSeasonData seasonData)

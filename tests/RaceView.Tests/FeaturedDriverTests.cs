@@ -89,15 +89,14 @@ public class FeaturedDriverTests : IDisposable
     }
 
     [Fact]
-    public void AbsentTexturesKeepTheOldImagesAndTheSameDriverTwiceDoesNoWork()
+    public void AbsentTexturesClearTheOldImagesAndTheSameDriverTwiceDoesNoWork()
     {
         Cache("assets.pitcars", "2_blue.png", 64);
         Cache("assets.headshots", "carlos_diaz.png", 16);
         panel.Initialize(berg);
-        var car = panel.Car.texture;
 
         panel.Initialize(diaz);
-        Assert.Same(car, panel.Car.texture);
+        Assert.Null(panel.Car.texture);
         Assert.Equal(16, panel.HeadShot.texture.width);
 
         panel.NameLabel.text = "";

@@ -109,6 +109,7 @@ public class UtilityAndUiTests : IDisposable
         var label = new GameObject("Label").AddComponent<Text>();
         var highlight = go.AddComponent<ButtonTextHighlight>();
         highlight.mg = label;
+        highlight.button = go.AddComponent<Button>();
         highlight.colorOn = Color.red; highlight.colorOff = Color.white;
         int inspectorCalls = 0;
         var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
