@@ -28,12 +28,12 @@ namespace UnityEngine
                 if (go.InScene) yield return go;
         }
 
-        internal static List<Object> FindSceneObjects(Type type, bool includeInactive)
+        internal static List<Object> FindSceneObjects(Type type)
         {
             var found = new List<Object>();
             foreach (GameObject go in SceneGameObjects())
             {
-                if (!includeInactive && !go.activeInHierarchy) continue;
+                if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) found.Add(go);
                 foreach (Component c in go.m_Components)
                     if (c.IsAlive && type.IsInstanceOfType(c)) found.Add(c);

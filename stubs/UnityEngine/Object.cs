@@ -47,7 +47,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            foreach (Object o in EngineLoop.FindSceneObjects(type, false)) return o;
+            foreach (Object o in EngineLoop.FindSceneObjects(type)) return o;
             return null;
         }
 
