@@ -130,8 +130,8 @@ public class AudioUGUIPanelInitializer_ps : MonoBehaviour
             var rdcs = AppServices.Instance.Get<RaceDataConnectionState>(true);
             if (enabled)
             {
-                ams.signalResponder.AudioStarted += new AndroidRTMPSignalResponder.AudioStartedHandler(OnAudioStarted);
-                ams.signalResponder.AudioFailed += new AndroidRTMPSignalResponder.AudioFailedHandler(OnAudioFailed);
+                ams.signalResponder.AudioStarted += OnAudioStarted;
+                ams.signalResponder.AudioFailed += OnAudioFailed;
                 if (rdcs != null &&
                     rdcs.race != null
                     )
@@ -141,10 +141,8 @@ public class AudioUGUIPanelInitializer_ps : MonoBehaviour
             }
             else
             {
-                // Removal uses new delegates over the same method, which C# treats as equal, so
-                // the matching handler is removed.
-                ams.signalResponder.AudioStarted -= new AndroidRTMPSignalResponder.AudioStartedHandler(OnAudioStarted);
-                ams.signalResponder.AudioFailed -= new AndroidRTMPSignalResponder.AudioFailedHandler(OnAudioFailed);
+                ams.signalResponder.AudioStarted -= OnAudioStarted;
+                ams.signalResponder.AudioFailed -= OnAudioFailed;
                 if (rdcs != null &&
                     rdcs.race != null
                     )

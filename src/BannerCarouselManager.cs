@@ -222,19 +222,19 @@ public class BannerCarouselManager : MonoBehaviour {
     }
 
     private void AttachListeners() {
-        RaceFeedConnectionStatus.OnChange += new Action<RaceFeedConnectionStatus.Status, RaceFeedConnectionStatus.Status>(OnRaceFeedConnectionStatusChanged);
-        RaceStateMachine.Instance.StateChanged += new RaceStateMachine.StateChangedHandler(OnRaceStateChanged);
+        RaceFeedConnectionStatus.OnChange += OnRaceFeedConnectionStatusChanged;
+        RaceStateMachine.Instance.StateChanged += OnRaceStateChanged;
         Bling.Instance.SubscriptionStatusChanged += new Bling.SubscriptionChangedHandler(OnSubStatusChanged);
         Bling.Instance.RemainingIncremented += OnRemainingIncremented;
         Bling.Instance.TimeUp += OnTimeUp;
     }
 
     private void DetachListeners() {
-        RaceFeedConnectionStatus.OnChange -= new Action<RaceFeedConnectionStatus.Status, RaceFeedConnectionStatus.Status>(OnRaceFeedConnectionStatusChanged);
+        RaceFeedConnectionStatus.OnChange -= OnRaceFeedConnectionStatusChanged;
 
         // The race state machine may already be gone when this object is disabled or destroyed.
         if (RaceStateMachine.Instance != null) {
-            RaceStateMachine.Instance.StateChanged -= new RaceStateMachine.StateChangedHandler(OnRaceStateChanged);
+            RaceStateMachine.Instance.StateChanged -= OnRaceStateChanged;
         }
 
         Bling.Instance.SubscriptionStatusChanged -= new Bling.SubscriptionChangedHandler(OnSubStatusChanged);

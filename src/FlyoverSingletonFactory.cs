@@ -8,8 +8,8 @@ public class FlyoverSingletonFactory : MonoBehaviour
     {
         DeleteOldFlyovers();
 		Debug.Log("FlyoverPrefab: " + FlyoverPrefab);
-        var instance = (FlyoverHost)Instantiate(FlyoverPrefab, Vector3.zero, Quaternion.identity);
-        instance.GetComponent<FlyoverHost>().Initialize(Track, interactive);
+        var instance = Instantiate(FlyoverPrefab, Vector3.zero, Quaternion.identity);
+        instance.Initialize(Track, interactive);
         return instance.gameObject;
     }
 

@@ -19,6 +19,6 @@ public class InfoScreenClose : MonoBehaviour {
     void OnDestroy()
     {
         // Unregisters on destroy so the back button never calls Close on a destroyed object.
-        SystemBackButtonController.Instance.removeAction((Close), false);
+        SystemBackButtonController.Instance.removeAction(Close, false);
     }
 }

@@ -9,7 +9,7 @@ public class NonInteractiveFlyoverLoader : MonoBehaviour
 	void Awake() {
 		Debug.Log("NonInteractiveFlyoverLoader.Start() - from: " + 
 			HierarchyUtil.Path(transform));
-		flyover = (FlyoverHost)Instantiate(
+		flyover = Instantiate(
 			SceneSingleton<PrefabRepository>.Instance.FlyoverPrefab);
 		
 		// consume camera system instance.

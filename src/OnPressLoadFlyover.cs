@@ -14,7 +14,7 @@ public class OnPressLoadFlyover : MonoBehaviour
 		bbn = (SystemBackButtonController) GameObject.FindObjectOfType(typeof(SystemBackButtonController));
 		if (bbn != null)
 		{
-			bbn.addAction(new System.Action(onBackButton));
+			bbn.addAction(onBackButton);
 		}
 	}
 	
@@ -24,7 +24,7 @@ public class OnPressLoadFlyover : MonoBehaviour
 
 		if (bbn != null)
 		{
-			bbn.removeAction(new System.Action(onBackButton), false);
+			bbn.removeAction(onBackButton, false);
 		}
 	}
 

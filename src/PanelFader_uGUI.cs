@@ -31,13 +31,13 @@ public class PanelFader_uGUI : MonoBehaviour
     }
 
 
-    public void FadeIn() { FadeIn((() => {}));}
+    public void FadeIn() { FadeIn(() => {});}
     public void FadeIn (System.Action onComplete)
     {
         Fade(FADE_OUT_AMOUNT, FADE_IN_AMOUNT, onComplete);
     }
 
-    public void FadeOut () { FadeOut((() => {})); } 
+    public void FadeOut () { FadeOut(() => {}); } 
     public void Toggle() { if (IsShowing()) FadeOut(); else FadeIn(); }
     /// <summary>
     /// Any alpha above zero counts as showing, so Toggle during a fade-in fades out.

@@ -125,7 +125,7 @@ public class RaceWinner : MonoBehaviour
             currentPower++;
         }
 
-        float winnerDelayCapped = Math.Min(winnerPollDelay, (float)RVConfig.Instance.WinnerPollMaxDelaySeconds);
+        float winnerDelayCapped = Math.Min(winnerPollDelay, RVConfig.Instance.WinnerPollMaxDelaySeconds);
 
         // Jitter of plus or minus 25%, e.g. a capped 60s becomes anywhere from 45s to 75s.
         return UnityEngine.Random.Range(0.75f, 1.25f) * winnerDelayCapped;

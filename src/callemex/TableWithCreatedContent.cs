@@ -46,7 +46,7 @@ namespace callemex
                         // This must match the formula in ATable.GetCell, or lookups return the
                         // wrong cell.
                         int cellIndex = r * columnCount + c;
-                        Cell cell = Instantiate(cellPrefab, row).GetComponent<Cell>();
+                        Cell cell = Instantiate(cellPrefab, row);
                         cell.transform.localScale = cellPrefab.transform.localScale;
 
                         cell.SetIndex(cellIndex);

@@ -208,8 +208,7 @@ namespace BelleBex.Data
                     (float)_retries / RVConfig.Instance.ReconnectAttempts
                 );
 
-                float currentTime = Time.time;
-                float timeSinceLastAttempt = currentTime - _lastConnectionAttempt;
+                float timeSinceLastAttempt = Time.time - _lastConnectionAttempt;
                 if (timeSinceLastAttempt > RVConfig.Instance.ReconnectInterval)
                 {
                     // Counted before connecting; AssembleRacecastPackets resets it to 0 once data
@@ -256,8 +255,7 @@ namespace BelleBex.Data
                 try
                 {
                     MessageTypeDispatch m = null;
-                    bool success = s_dispatch.TryGetValue(msg.Type, out m);
-                    if (success)
+                    if (s_dispatch.TryGetValue(msg.Type, out m))
                     {
                         m(_dataStream, msg.Body);
                     }
@@ -296,8 +294,8 @@ namespace BelleBex.Data
                 // With websocket framing, raw bytes go to the websocket assembler first; otherwise
                 // straight to the racecast assembler.
                 IRecordAssembler assembler = _websocketAssembler == null
-                    ? (IRecordAssembler) _racecastAssembler 
-                    : (IRecordAssembler) _websocketAssembler;
+                    ? _racecastAssembler
+                    : _websocketAssembler;
 
                 // NextBuffer is drained until null, so every buffer the client holds is handled in
                 // one call.
@@ -368,8 +366,7 @@ namespace BelleBex.Data
         public static void Send(int command)
         {
             // Commands with no arguments go out with an empty array.
-            var zeroArgs = new int[0];
-            Send(command, zeroArgs);
+            Send(command, new int[0]);
         }
 
         public static void Send(int command, int[] args)
@@ -424,17 +421,17 @@ namespace BelleBex.Data
         /// Message types without an entry are logged as missing parsers in ProcessMessages.
         /// </summary>
         private static Dictionary<MessageType, MessageTypeDispatch> s_dispatch = new Dictionary<MessageType, MessageTypeDispatch>() {
-            { MessageType.RACE_STATUS, (DataStream stream, IMessageBody body) => stream.DoRaceStatus((MsgRaceStatus)(object)body) },
-            { MessageType.CAR_POSITION, (DataStream stream, IMessageBody body) => stream.DoCarPosition((MsgCarPosition)(object)body) },
-            { MessageType.CAMERA_CONFIG, (DataStream stream, IMessageBody body) => stream.DoCameraConfig((MsgCameraConfig)(object)body) },
-            { MessageType.CHANGE_QUALITY, (DataStream stream, IMessageBody body) => stream.DoChangeQuality((MsgChangeQuality)(object)body) },
-            { MessageType.RENDER_FOREGROUND, (DataStream stream, IMessageBody body) => stream.DoForeBackGround((MsgForeBackGround)(object)body) },
-            { MessageType.RENDER_BACKGROUND, (DataStream stream, IMessageBody body) => stream.DoForeBackGround((MsgForeBackGround)(object)body) },
-            { MessageType.DRIVER_LIST, (DataStream stream, IMessageBody body) => stream.DoDriverList((MsgDriverList)(object)body) },
-            { MessageType.VIEWPORT_DIMS, (DataStream stream, IMessageBody body) => stream.DoViewportDims((MsgViewportDims)(object)body) },
-            { MessageType.EXTENDED_PIT, (DataStream stream, IMessageBody body) => stream.DoExtendedPit((MsgExtendedPit)(object)body) },
-            { MessageType.RACECAST, (DataStream stream, IMessageBody body) => stream.DoRacecast((MsgRacecast)(object)body) },
-            { MessageType.DRIVER_LINES, (DataStream stream, IMessageBody body) => stream.DoDriverLines((MsgDriverLines)(object)body) },
+            { MessageType.RACE_STATUS, (DataStream stream, IMessageBody body) => stream.DoRaceStatus((MsgRaceStatus)body) },
+            { MessageType.CAR_POSITION, (DataStream stream, IMessageBody body) => stream.DoCarPosition((MsgCarPosition)body) },
+            { MessageType.CAMERA_CONFIG, (DataStream stream, IMessageBody body) => stream.DoCameraConfig((MsgCameraConfig)body) },
+            { MessageType.CHANGE_QUALITY, (DataStream stream, IMessageBody body) => stream.DoChangeQuality((MsgChangeQuality)body) },
+            { MessageType.RENDER_FOREGROUND, (DataStream stream, IMessageBody body) => stream.DoForeBackGround((MsgForeBackGround)body) },
+            { MessageType.RENDER_BACKGROUND, (DataStream stream, IMessageBody body) => stream.DoForeBackGround((MsgForeBackGround)body) },
+            { MessageType.DRIVER_LIST, (DataStream stream, IMessageBody body) => stream.DoDriverList((MsgDriverList)body) },
+            { MessageType.VIEWPORT_DIMS, (DataStream stream, IMessageBody body) => stream.DoViewportDims((MsgViewportDims)body) },
+            { MessageType.EXTENDED_PIT, (DataStream stream, IMessageBody body) => stream.DoExtendedPit((MsgExtendedPit)body) },
+            { MessageType.RACECAST, (DataStream stream, IMessageBody body) => stream.DoRacecast((MsgRacecast)body) },
+            { MessageType.DRIVER_LINES, (DataStream stream, IMessageBody body) => stream.DoDriverLines((MsgDriverLines)body) },
         };
     }
 }

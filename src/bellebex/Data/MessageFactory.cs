@@ -204,7 +204,7 @@ namespace BelleBex.Data
             foreach(var car in recIn.cars) {
                 var cx = (float)car.x;
                 var cy = (float)car.y;
-                var pos = new Vector3((float)cx, (float)car.z, (float)cy);
+                var pos = new Vector3(cx, (float)car.z, cy);
 
                 cy = (float)Math.Cos(car.xRadians);
                 cx = (float)Math.Cos(car.yRadians);

@@ -55,13 +55,13 @@ namespace BelleBex.Data.Messages
 
         public PitInfo(int toStop, int toLeftJackUp, int toLeftJackDn, int toRightJackUp, int toRightJackDn, int toRestart, int toExit, int tires, int flags)
         {
-            this.toStop = (float)toStop / 10.0f;
-            this.toLeftJackUp = (float)toLeftJackUp / 10.0f;
-            this.toLeftJackDn = (float)toLeftJackDn / 10.0f;
-            this.toRightJackUp = (float)toRightJackUp / 10.0f;
-            this.toRightJackDn = (float)toRightJackDn / 10.0f;
-            this.toRestart = (float)toRestart / 10.0f;
-            this.toExit = (float)toExit / 10.0f;
+            this.toStop = toStop / 10.0f;
+            this.toLeftJackUp = toLeftJackUp / 10.0f;
+            this.toLeftJackDn = toLeftJackDn / 10.0f;
+            this.toRightJackUp = toRightJackUp / 10.0f;
+            this.toRightJackDn = toRightJackDn / 10.0f;
+            this.toRestart = toRestart / 10.0f;
+            this.toExit = toExit / 10.0f;
             this.tires = tires;
             this.flags = flags;
         }

@@ -129,7 +129,7 @@ namespace BelleBex.Simulation.CarBits
         private void UpdateRank(int rank)
         {
 
-            _rankText.text = (rank).ToString();
+            _rankText.text = rank.ToString();
         }
 
         private void UpdateFuel(int fuel)
@@ -273,7 +273,7 @@ namespace BelleBex.Simulation.CarBits
             Transform driverNameText = telemetryBoard.transform.Find("Telemetry_DriverName/Text");
             GameObject driverNameTextMesh = driverNameText != null ? driverNameText.gameObject : null;
 
-            if ((bool)driverNameTextMesh)
+            if (driverNameTextMesh != null)
             {
                 driverNameTextMesh.GetComponent<TextMesh>().text = driverFirstLastNameTo3DMeshText();
             }
