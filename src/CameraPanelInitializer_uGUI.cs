@@ -38,8 +38,7 @@ public class CameraPanelInitializer_uGUI : RVWidget
         // Range with int arguments excludes the upper bound, so the index is always from 0 to
         // Length - 1. An empty array will throw.
         int randomCameraNumber = UnityEngine.Random.Range(0, cameraNames.Length); 
-        var result = cameraNames[randomCameraNumber];
-        return result;
+        return cameraNames[randomCameraNumber];
     }
 
 

@@ -28,8 +28,7 @@ public class FlyoverWaypoints : SceneSingleton<FlyoverWaypoints>
         { 
             var positions = from waypoint in Waypoints 
                             select waypoint.transform.position;
-            var result = positions.ToArray();
-            return result;
+            return positions.ToArray();
         }
     }
 }

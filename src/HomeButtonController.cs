@@ -117,9 +117,7 @@ public class HomeButtonController : MonoBehaviour {
         }
         else
         {
-            string alertMsg = string.Empty;
-            alertMsg = RVConfig.Instance.GetSettingString("strings.disabledTimeTrialsAlert");
-            CreateAlertPopup(alertMsg,
+            CreateAlertPopup(RVConfig.Instance.GetSettingString("strings.disabledTimeTrialsAlert"),
                 delegate ()
                 {
                     ModalDialogueController.Instance.CloseActivePopup();

@@ -157,10 +157,9 @@ public class HorizontalPaginatedScrollRect : MonoBehaviour, IDragHandler, IBegin
 	public virtual void OnEndDrag (PointerEventData eventData) {
 		DragInProgress = false;
 		AddDragSpeed(eventData.delta.x / Time.deltaTime);
-		float dragSpeed = eventData.delta.x / Time.deltaTime;
-		// The averaged recent speed replaces the last frame's speed, so one jittery final frame
-		// does not decide the flick.
-		dragSpeed = DragSpeed;
+		// The averaged recent speed, not the last frame's, decides the flick, so one jittery final
+		// frame does not.
+		float dragSpeed = DragSpeed;
 	
 		// A rightward flick moves the content right, which shows the previous page.
 		if(dragSpeed >= minFlickSpeed) {

@@ -80,7 +80,7 @@ namespace BelleBex.Data
                     int read = stream.Read(buf, 0, buf.Length);
                     if (read == 0)
 			        {
-				        UnityEngine.Debug.Log(String.Format("ReadThread received a ZERO read, exiting out"));
+				        UnityEngine.Debug.Log("ReadThread received a ZERO read, exiting out");
 				        break;
 			        }
 

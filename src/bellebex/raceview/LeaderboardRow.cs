@@ -97,7 +97,6 @@ namespace bellebex.raceview
         public void Initialize(System.Action<int> onClickNotifyCarId = null, RankColumnModes rankColumnMode = RankColumnModes.CAR_SIDE)
         {
             ClearCachedData();
-            gameObject.name = gameObject.name;
             _onClickNotifyCarId = onClickNotifyCarId;
             ConfigureAtPosition();
             driverName.text = emptyString;
@@ -233,8 +232,7 @@ namespace bellebex.raceview
             // Speeds of 1 or less are shown as zero.
             mph.text = FormatMPH(carStatus.speed > 1 ? carStatus.speed : 0);
 
-            CarStatsRacecastRecord.Car carStats;
-            carStats = raceData.GetCarStats(CarId);
+            CarStatsRacecastRecord.Car carStats = raceData.GetCarStats(CarId);
             // When no stats exist for this car, the top and average speeds keep their previous
             // text.
             if (carStats != null)

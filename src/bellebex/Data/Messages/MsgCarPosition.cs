@@ -90,8 +90,7 @@ namespace BelleBex.Data.Messages
                     index += 4;
 
                     //Position
-                    Vector3 pos;
-                    pos = new Vector3 ();
+                    Vector3 pos = new Vector3 ();
                     doubleTemp = BitConverter.ToDouble (message, index);
                     index += 8;
                     pos.x = (float)doubleTemp;
@@ -106,8 +105,7 @@ namespace BelleBex.Data.Messages
                     pos.y = (float)doubleTemp;
 
                     // Norm
-                    Vector3 norm;
-                    norm = new Vector3 ();
+                    Vector3 norm = new Vector3 ();
                     if (float.IsNaN (pos.x)) {
                         Debug.Log ("NaN... message: " + message.Join (",") + "  i=" + index);
                     }
@@ -124,8 +122,7 @@ namespace BelleBex.Data.Messages
                     norm.y = (float)doubleTemp;
 
                     // Heading
-                    Vector3 heading;
-                    heading = new Vector3 ();
+                    Vector3 heading = new Vector3 ();
                     doubleTemp = BitConverter.ToDouble (message, index);
                     index += 8;
                     heading.x = (float)doubleTemp;
@@ -140,15 +137,11 @@ namespace BelleBex.Data.Messages
 
                     heading.Normalize();
 
-                    Vector3 rightSide;
-                    rightSide = new Vector3 ();
-                    rightSide = Vector3.Cross (heading, norm);
+                    Vector3 rightSide = Vector3.Cross (heading, norm);
                     rightSide.Normalize ();
                     rightSide *= -1; // Change orientation so that we get the right hand coordinate system
 
-                    Vector3 nonOrthogonalHeading;
-                    nonOrthogonalHeading = new Vector3 ();
-                    nonOrthogonalHeading = Vector3.Cross (rightSide, norm);
+                    Vector3 nonOrthogonalHeading = Vector3.Cross (rightSide, norm);
                     nonOrthogonalHeading.Normalize ();
 
                     CarPosition thisCar = new CarPosition(carIndex, pos, norm, rightSide, nonOrthogonalHeading);
