@@ -69,28 +69,28 @@ namespace BelleBex.Util
 			for (int i = 0; i < qualityLevelNames.Length; ++i) {
 				switch (qualityLevelNames[i]) {
 				case "Fastest": 
-					_nameIndexToQuality[i] = 1; 
-					_qualityToNameIndex[1] = i;
+					_nameIndexToQuality[i] = (int)Level.Fastest; 
+					_qualityToNameIndex[(int)Level.Fastest] = i;
 					break;
 				case "Fast":
-					_nameIndexToQuality[i] = 2;
-					_qualityToNameIndex[2] = i;
+					_nameIndexToQuality[i] = (int)Level.Fast;
+					_qualityToNameIndex[(int)Level.Fast] = i;
 					break;
 				case "Simple": 
-					_nameIndexToQuality[i] = 3; 
-					_qualityToNameIndex[3] = i;
+					_nameIndexToQuality[i] = (int)Level.Simple; 
+					_qualityToNameIndex[(int)Level.Simple] = i;
 					break;
 				case "Good":
-					_nameIndexToQuality[i] = 4;
-					_qualityToNameIndex[4] = i;
+					_nameIndexToQuality[i] = (int)Level.Good;
+					_qualityToNameIndex[(int)Level.Good] = i;
 					break;
 				case "Beautiful":
-					_nameIndexToQuality[i] = 5;
-					_qualityToNameIndex[5] = i;
+					_nameIndexToQuality[i] = (int)Level.Beautiful;
+					_qualityToNameIndex[(int)Level.Beautiful] = i;
 					break;
 				case "Fantastic": 
-					_nameIndexToQuality[i] = 6; 
-					_qualityToNameIndex[6] = i;
+					_nameIndexToQuality[i] = (int)Level.Fantastic; 
+					_qualityToNameIndex[(int)Level.Fantastic] = i;
 					break;
 				}
 			}
