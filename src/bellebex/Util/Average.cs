@@ -44,12 +44,12 @@ namespace BelleBex.Util
                     float total = 0;
                     // Until the buffer fills, only the first _count slots hold data. For example,
                     // with size 5 after 2 pushes, only slots 0 and 1 are averaged.
-                    int lenght = Math.Min(_size, _count);
-                    for (int i = 0; i < lenght; i++)
+                    int length = Math.Min(_size, _count);
+                    for (int i = 0; i < length; i++)
                     {
                         total += _data[i];
                     }
-                    _average = total / lenght;
+                    _average = total / length;
                 }
                 return _average;
             }

@@ -13,10 +13,10 @@ namespace BelleBex.Data.Messages
 
         public static IMessageBody ParseMessage(MessageType type, byte[] message, int index)
         {
-            int c = Array.IndexOf(message, (byte)0, index);
-            string s = System.Text.Encoding.UTF8.GetString(message, index, c - index);
+            int end = Array.IndexOf(message, (byte)0, index);
+            string text = System.Text.Encoding.UTF8.GetString(message, index, end - index);
 
-            string[] driverDefs = s.Split(new string[] { "@@" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] driverDefs = text.Split(new string[] { "@@" }, StringSplitOptions.RemoveEmptyEntries);
             Driver[] drivers = new Driver[driverDefs.Length];
             string[] driverArgs = new string[] { "@" };
             
