@@ -39,8 +39,8 @@ namespace BelleBex.Simulation.CarBits
             telemetryBoard.transform.parent = parent.transform;
             _mphBar = telemetryBoard.transform.Find("Telemetry_MPHBar").gameObject;
 
-            GameObject obj = telemetryBoard.transform.Find("Telemetry_MPHNumberTag/Text").gameObject;
-            _mphText = obj.GetComponent<TextMesh>();
+            GameObject mphObj = telemetryBoard.transform.Find("Telemetry_MPHNumberTag/Text").gameObject;
+            _mphText = mphObj.GetComponent<TextMesh>();
 
             _rpmBar = telemetryBoard.transform.Find("Telemetry_RPMBar").gameObject;
             GameObject plainRpmTextObj = telemetryBoard.transform.Find("Telemetry_RPMNumber/Text").gameObject;
